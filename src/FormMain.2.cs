@@ -297,28 +297,15 @@ namespace Telvetia
 
         public void LoadSources()
         {
-            int source1pos = -1;
-            int source2pos = -1;
+            if (sourceloader == null)
+                sourceloader = new SourceLoader { form = this };
 
             // The previous frame loads on a worker thread while this thread loads the next one.
             // Join waits for both before the bitmaps are used.
-            Thread thread = new Thread(() =>
-              {
-                  if (pos > 0)
-                  {
-                      source1pos = FindMask(pos - 1);
-                      LoadSourceBitmaps(this.fileArray[pos - 1], source1pos, "source1", ref this.bitmap_prev);
-                  }
-              });
+            Thread thread = new Thread(sourceloader.LoadPrevious);
             thread.Start();
 
-            {
-                if (pos + 1 < fileArray.Length)
-                {
-                    source2pos = FindMask(pos + 1);
-                    LoadSourceBitmaps(this.fileArray[pos + 1], source2pos, "source2", ref this.bitmap_next);
-                }
-            }
+            sourceloader.LoadNext();
 
             thread.Join();
         }

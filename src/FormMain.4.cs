@@ -293,7 +293,7 @@ namespace Telvetia
 				this.bitmap_current.Dispose();
 				this.bitmap_current = new Bitmap(this.bitmap_undo);
 				this.pictureBox.Image = this.bitmap_current;
-				this.label_viewing.Text = this.TXT_CURRENT;
+				this.label_viewing.Text = TXT_CURRENT;
 				this.SetChanges(this.undo_changes);
 				this.pictureBox.Refresh();
 				// After the in-memory snapshot is used, undo can still fall back to saved undo
@@ -634,9 +634,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.L)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != this.MODE_ADJUST_LEVELS)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_ADJUST_LEVELS)
 				{
-					this.comboBox_fixmode.SelectedIndex = this.MODE_ADJUST_LEVELS;
+					this.comboBox_fixmode.SelectedIndex = MODE_ADJUST_LEVELS;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -652,9 +652,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.E)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != this.MODE_REPEAT_ACTION)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_REPEAT_ACTION)
 				{
-					this.comboBox_fixmode.SelectedIndex = this.MODE_REPEAT_ACTION;
+					this.comboBox_fixmode.SelectedIndex = MODE_REPEAT_ACTION;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -702,9 +702,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.K)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != this.MODE_MATCH_LEVELS_LOCAL)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_MATCH_LEVELS_LOCAL)
 				{
-					this.comboBox_fixmode.SelectedIndex = this.MODE_MATCH_LEVELS_LOCAL;
+					this.comboBox_fixmode.SelectedIndex = MODE_MATCH_LEVELS_LOCAL;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else if (this.comboBox_levelsfrom.SelectedIndex == 0)
@@ -1057,7 +1057,7 @@ namespace Telvetia
 				Point position = Cursor.Position;
 				// A brush is placed only when the cursor is over the picture. The screen position
 				// is turned into image coordinates for the current zoom.
-				if (this.FindControlAtCursor(this) == this.pictureBox)
+				if (FindControlAtCursor(this) == this.pictureBox)
 				{
 					Point a = this.pictureBox.PointToScreen(new Point(0, 0));
 					Point p = new Point(position.X - a.X, position.Y - a.Y);

@@ -149,11 +149,11 @@ namespace Telvetia
                             double f=0;
                             steps=0;
                             // Both motion searches run in parallel against the locked current
-                            // frame. They share the steps out variable, so the step count shown
+                            // frame. They share the steps variable, so the step count shown
                             // afterwards may come from either search.
                             Parallel.Invoke(
-                                () => { transa = FindTranslationOfArea(bData_prev, bData, mex, mey, brush, neighbourhood, out move1x, out move1y, out err1, out steps, false );},
-                                () => { transb = FindTranslationOfArea(bData_next, bData, mex, mey, brush, neighbourhood, out move3x, out move3y, out err3, out steps, false );}
+                                () => { transa = FindTranslationOfArea(bData_prev, bData, mex, mey, brush, neighbourhood, ref move1x, ref move1y, ref err1, ref steps, false );},
+                                () => { transb = FindTranslationOfArea(bData_next, bData, mex, mey, brush, neighbourhood, ref move3x, ref move3y, ref err3, ref steps, false );}
                             );
                             
                             // A frame's weight falls off quadratically with its match error. With
@@ -201,7 +201,7 @@ namespace Telvetia
                         if(prev != null && (comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==1)){
                             int m1e = 0;
                             int m1s = 0;
-                            FindTranslationOfArea(bData_prev, bData, mex, mey, brush, neighbourhood, out move1x, out move1y, out m1e, out m1s, false);
+                            FindTranslationOfArea(bData_prev, bData, mex, mey, brush, neighbourhood, ref move1x, ref move1y, ref m1e, ref m1s, false);
                             if(info){
                                 label_info.Text+="     move A: "+move1x.ToString()+" "+move1y.ToString()+"  e("+m1e.ToString()+") s["+m1s.ToString()+"]";
                             }
@@ -209,7 +209,7 @@ namespace Telvetia
                         }else if(next != null && (comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==2)){
                             int m3e = 0;
                             int m3s = 0;
-                            FindTranslationOfArea(bData_next, bData, mex, mey, brush, neighbourhood, out move3x, out move3y, out m3e, out m3s, false);
+                            FindTranslationOfArea(bData_next, bData, mex, mey, brush, neighbourhood, ref move3x, ref move3y, ref m3e, ref m3s, false);
                             if(info){
                                 label_info.Text+="     move B: "+move3x.ToString()+" "+move3y.ToString()+"  e("+m3e.ToString()+") s["+m3s.ToString()+"]";
                             }

@@ -334,6 +334,26 @@ namespace Telvetia {
             AnalyzeHistogramSections( bitmap, ref pointsglobal, this.selection_x1, this.selection_y1, this.selection_x2, this.selection_y2, channel );
         }
 
+        public void AnalyzeHistogramLocal( Bitmap bitmap, ref Double[,][] pointslocal, Int32 channel ) {
+            UpdateSelection();
+
+            Int32 number = ( Int32 ) this.numericUpDown_points.Value;
+            Int32 division = ( Int32 ) this.numericUpDown_grid.Value;
+            Int32 xradius = this.selection_x2 - this.selection_x1;
+            Int32 yradius = this.selection_y2 - this.selection_y1;
+
+            // The selection is cut into division x division cells, each analysed on its own.
+            for ( Int32 y = 0; y < division; y++ ) {
+                for ( Int32 x = 0; x < division; x++ ) {
+                    pointslocal[x, y] = new Double[number];
+
+                    AnalyzeHistogramSections( bitmap, ref pointslocal[x, y],
+                        this.selection_x1 + xradius * x / division, this.selection_y1 + yradius * y / division,
+                        this.selection_x1 + xradius * ( x + 1 ) / division, this.selection_y1 + yradius * ( y + 1 ) / division, channel );
+                }
+            }
+        }
+
         public unsafe void CreateHistogram( Bitmap bitmap, Int32 x1, Int32 y1, Int32 x2, Int32 y2, Int32 channel, ref Int32[] histogram ) {
             Int32 xmax = bitmap.Width;
             Int32 ymax = bitmap.Height;
@@ -740,6 +760,138 @@ namespace Telvetia {
             } else {
                 this.label_info.Text = "No data from neighbours.";
             }
+        }
+
+        /**
+         * Adjust levels by colours, cell by cell. Each pixel is mapped by the curves of the
+         * nearest cell centres, blended by distance, so no cell border shows.
+         */
+
+        public unsafe void MatchLevelsLocal( ref Double[,][] refpointslocal, Int32 channel ) {
+            UpdateSelection();
+
+            Int32 number = ( Int32 ) this.numericUpDown_points.Value;
+            Int32 division = ( Int32 ) this.numericUpDown_grid.Value;
+
+            if ( refpointslocal == null || refpointslocal[0, 0] == null || refpointslocal[0, 0][number - 1] == 0.0 ) {
+                // Use selection in master image.
+
+                if ( this.bitmap_stable != null ) {
+                    refpointslocal = new Double[division, division][];
+
+                    AnalyzeHistogramLocal( this.bitmap_stable, ref refpointslocal, channel );
+
+                } else {
+                    this.label_info.Text = "No master image set.";
+                    return;
+                }
+            }
+
+            Double[,][] temppointslocal = new Double[division, division][];
+            AnalyzeHistogramLocal( this.bitmap_current, ref temppointslocal, channel );
+
+            Double[,][] slopes = new Double[division, division][];
+
+            for ( Int32 cy = 0; cy < division; cy++ ) {
+                for ( Int32 cx = 0; cx < division; cx++ ) {
+                    slopes[cx, cy] = new Double[number - 1];
+
+                    for ( Int32 i = 0; i < number - 1; i++ ) {
+                        Double difference = temppointslocal[cx, cy][i + 1] - temppointslocal[cx, cy][i];
+
+                        if ( difference > 0.0 ) {
+                            slopes[cx, cy][i] = ( refpointslocal[cx, cy][i + 1] - refpointslocal[cx, cy][i] ) / difference;
+                        } else {
+                            slopes[cx, cy][i] = 1.0;
+                        }
+                    }
+                }
+            }
+
+            Rectangle rectangle = new Rectangle( 0, 0, this.xsize, this.ysize );
+            BitmapData bitmapdata = this.bitmap_current.LockBits( rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb );
+
+            Double cellwidth = ( this.selection_x2 - this.selection_x1 ) / ( Double ) division;
+            Double cellheight = ( this.selection_y2 - this.selection_y1 ) / ( Double ) division;
+            Double[] errors = new Double[3];
+            Double x = 0;
+
+            for ( Int32 y = this.selection_y1; y < this.selection_y2; y++ ) {
+                errors[0] = 0;
+                errors[1] = 0;
+                errors[2] = 0;
+
+                // The two cell rows whose centres lie around this row, and the weight of the lower.
+                Double fy = ( y - this.selection_y1 + 0.5 ) / cellheight - 0.5;
+                Int32 cy1 = Math.Max( 0, Math.Min( division - 1, ( Int32 ) Math.Floor( fy ) ) );
+                Int32 cy2 = Math.Min( division - 1, cy1 + 1 );
+                Double wy = Math.Max( 0.0, Math.Min( 1.0, fy - cy1 ) );
+
+                Byte* p = ( Byte* ) ( void* ) bitmapdata.Scan0 + y * bitmapdata.Stride + this.selection_x1 * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
+
+                for ( Int32 x2 = this.selection_x1; x2 < this.selection_x2; x2++ ) {
+                    if ( channel == 0 ) {
+                        x = ( 0.3f  * p[2] + 0.59f * p[1] + 0.11f * p[0] );
+
+                    } else if ( channel == 1 ) {
+                        x = ( 0.3333333f * p[2] + 0.3333333f * p[1] + 0.3333333f * p[0] );
+
+                    } else {
+                        x = p[4 - channel];     // channel 2, 3, 4 is R, G, B
+                    }
+
+                    Double fx = ( x2 - this.selection_x1 + 0.5 ) / cellwidth - 0.5;
+                    Int32 cx1 = Math.Max( 0, Math.Min( division - 1, ( Int32 ) Math.Floor( fx ) ) );
+                    Int32 cx2 = Math.Min( division - 1, cx1 + 1 );
+                    Double wx = Math.Max( 0.0, Math.Min( 1.0, fx - cx1 ) );
+
+                    Double newvalue = 0.0;
+
+                    // Each of the four cells maps x by its own curve, as MatchLevelsGlobal does with
+                    // its one curve, weighted by its nearness.
+                    for ( Int32 k = 0; k < 4; k++ ) {
+                        Int32 cx = ( k & 1 ) == 0 ? cx1 : cx2;
+                        Int32 cy = k < 2 ? cy1 : cy2;
+                        Double weight = ( ( k & 1 ) == 0 ? 1 - wx : wx ) * ( k < 2 ? 1 - wy : wy );
+                        Double[] temppoints = temppointslocal[cx, cy];
+                        Int32 xbindex = FindSection( ( Int32 ) ( x * 16.0 ), ref temppoints );
+
+                        newvalue += weight * ( refpointslocal[cx, cy][xbindex] / 16.0 + slopes[cx, cy][xbindex] * ( x - temppoints[xbindex] / 16.0 ) );
+                    }
+
+                    Double multiplier = 1.0;
+
+                    if ( x > 0.0 ) {
+                        multiplier = newvalue / x;
+                    }
+
+                    // Bytes 0, 1, 2 are B, G, R; luminance modes change all three, modes 2 to 4
+                    // only their own, with the rounding error carried along the row.
+                    for ( Int32 b = 0; b < 3; b++ ) {
+                        if ( channel <= 1 || channel == 4 - b ) {
+                            Double value = multiplier * p[b] + errors[b];
+                            if ( value > 255.0 ) {
+                                value = 255.0;
+                            }
+                            if ( value < 0.0 ) {
+                                value = 0.0;
+                            }
+
+                            Double newvalue2 = Math.Round( value );
+                            p[b] = ( Byte ) newvalue2;
+                            errors[b] = value - newvalue2;
+                        }
+                    }
+
+                    p += 4; // for 32bppArgb, 32 = 4 * 8, a multiple of 8
+                }
+            }
+
+            this.bitmap_current.UnlockBits( bitmapdata );
+            this.pictureBox.Refresh();
+
+            SetChanges( this.changes + 1 );
+            this.label_info.Text = "Changed levels.";
         }
 
         public void UpdateLevelsPreview() {
@@ -1162,7 +1314,7 @@ namespace Telvetia {
                 // Intel byte order.
 
                 curdata[2] = 1;
-                curdata[4] = 2;
+                curdata[4] = 1;
                 curdata[6] = ( Byte ) cxsize;
                 curdata[7] = ( Byte ) cysize;
                 curdata[10] = ( Byte )( cxsize / 2 - 1 );

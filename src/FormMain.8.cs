@@ -8,9 +8,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Remoting.Metadata;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.Windows.Forms;
-using P2_RAW_TIM2.Lib;
-using TimViewer;
-using Util.ArrayExtensions;
 
 namespace Telvetia
 {
@@ -47,6 +44,16 @@ namespace Telvetia
 				e.lastval = bmap[e.x, e.y];
 			}
 		}
+
+		private static unsafe void Blur(ref byte[,] map, byte ext, bool changebitmap, int xsize, ref int lastval, int x, int y, byte* pixPointer)
+		{
+			FormMain.PropagationState e = new FormMain.PropagationState { lastval = (byte)lastval, x = x, y = y, ext = ext, changebitmap = changebitmap, xsize = xsize };
+			FormMain.PixelData p = new FormMain.PixelData { pixPointer = pixPointer };
+			PropagateValue(ref map, ref e, ref p);
+			lastval = e.lastval;
+		}
+
+		private SourceLoader sourceloader;
 
 		public class ReverseComparer : IComparer
 		{

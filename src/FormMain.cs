@@ -370,6 +370,7 @@ namespace Telvetia
             WindowState = conf.windowstate;
 
             fileArray = Directory.GetFiles(".", "*.png");
+            Array.Sort(fileArray, StringComparer.Ordinal);
             SetTotal();
             SetPos(0);
 
