@@ -72,6 +72,23 @@ namespace Telvetia.Tests
 
         public void Click(string control) => Raise(Get<Control>(control), "OnClick", EventArgs.Empty);
 
+        /// <summary>Runs inside while the modal dialog that open shows is up; inside closes it.</summary>
+        public void Dialog(Action open, Action<Form> inside)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                    if (form != Form && form.Modal) { timer.Stop(); inside(form); return; }
+            };
+            timer.Start();
+            open();
+            timer.Dispose();
+            Application.DoEvents();
+        }
+
+        public static T Member<T>(object o, string name) => (T)o.GetType().GetField(name, Any).GetValue(o);
+
         public Color Pixel(int x, int y) => Form.bitmap_current.GetPixel(x, y);
 
         public Bitmap Saved(string name)
