@@ -36,6 +36,30 @@ namespace Telvetia.Tests
         }
 
         [Fact]
+        public void J10_GlobalLevelsFromMasterAndWithoutMaster()
+        {
+            Bitmap dark = Frames.Make(160, 120, (x, y) => { Color c = Frames.Scene(x, y); return Color.FromArgb(c.R * 7 / 10, c.G * 7 / 10, c.B * 7 / 10); });
+            using (App app = new App(Frames.Still(), dark))
+            {
+                app.Key(Keys.Right);
+                app.Key(Keys.S);
+                app.Key(Keys.J);
+                Assert.Equal("Global levels", app.Get<ComboBox>("comboBox_fixmode").Text);
+                app.Key(Keys.J);
+                Assert.Equal("No master image set.", app.Text("label_info"));
+                Assert.Equal("Changes:  0", app.Text("label_changes"));
+
+                app.Key(Keys.Left);
+                app.Key(Keys.U);
+                app.Key(Keys.Right);
+                double before = MeanError(app.Form.bitmap_current);
+                app.Key(Keys.F7);
+                Assert.Equal("Changed levels.", app.Text("label_info"));
+                Assert.True(MeanError(app.Form.bitmap_current) < before / 5);
+            }
+        }
+
+        [Fact]
         public void J11_LocalLevelsFromMasterUndoesARamp()
         {
             using (App app = new App(Frames.Still(), Ramp()))
