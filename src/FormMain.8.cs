@@ -45,6 +45,9 @@ namespace Telvetia
 			}
 		}
 
+		/// <summary>
+		/// One step of BlurMap: carries lastval along a row or column through PropagateValue.
+		/// </summary>
 		private static unsafe void Blur(ref byte[,] map, byte ext, bool changebitmap, int xsize, ref int lastval, int x, int y, byte* pixPointer)
 		{
 			FormMain.PropagationState e = new FormMain.PropagationState { lastval = (byte)lastval, x = x, y = y, ext = ext, changebitmap = changebitmap, xsize = xsize };

@@ -95,6 +95,13 @@ namespace Telvetia.Tests
 
                 app.Key(Keys.Space);
                 Assert.Same(app.Form.bitmap_current, app.Form.pictureBox.Image);
+
+                // Save preview writes the last preview beside the frames, named by mode and parameters
+                app.Key(Keys.Shift | Keys.S);
+                string saved = Path.Combine(app.Dir, "_frame_3-Show fixes-C15R20T20D0M4A3.png");
+                for (int i = 0; i < 50 && !File.Exists(saved); i++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(300);
+                using (Bitmap file = new Bitmap(saved)) Assert.Equal(Frames.Scene(80, 60), file.GetPixel(80, 60));
             }
         }
 

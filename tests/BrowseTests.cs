@@ -33,6 +33,23 @@ namespace Telvetia.Tests
         }
 
         [Fact]
+        public void ZoomStretchAndPixelReadout()
+        {
+            using (App app = new App(Frames.Plain(Color.FromArgb(10, 20, 30))))
+            {
+                app.Key(Keys.Add);
+                Assert.Equal("Zoom: 2", app.Text("label_zoom"));
+                Assert.Equal(320, app.Form.pictureBox.Width);
+                app.Mouse("pictureBox", "OnMouseMove", 40, 41, MouseButtons.None);
+                Assert.Equal("40 x 41 / 20 x 21 / 10 20 30", app.Text("label_pos"));
+
+                app.Key(Keys.F5);
+                Assert.True(app.Get<CheckBox>("checkBox_stretch").Checked);
+                Assert.Equal(DockStyle.Fill, app.Form.pictureBox.Dock);
+            }
+        }
+
+        [Fact]
         public void J4_OffsetMinusTwoTakesFrameNMinusTwo()
         {
             Color[] colors = { Color.Red, Color.Green, Color.Blue, Color.Yellow, Color.White };
