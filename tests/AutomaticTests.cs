@@ -34,6 +34,19 @@ namespace Telvetia.Tests
         }
 
         [Fact]
+        public void FixForwardRunsUntilStopAtAndSavesOnTheWay()
+        {
+            using (App app = SpotFolder())
+            {
+                app.Get<NumericUpDown>("numericUpDown_stopat").Value = 4;
+                app.Key(Keys.F8);
+                Assert.Equal("4", app.Text("textBox_number"));
+                using (Bitmap saved = app.Saved("frame_3.png"))
+                    Assert.True(Frames.MaxDiff(saved, Frames.Scene, 0, 0, 160, 120) <= 2);
+            }
+        }
+
+        [Fact]
         public void FixSpotsMovingFollowsAPanWhereStaticCannot()
         {
             // a steady pan of 3 pixels a frame; the middle frame holds the spot
