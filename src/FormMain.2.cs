@@ -80,8 +80,8 @@ namespace Telvetia
             int bitlevel = 1;
 
             // Round movelen up to a power of two, then halve: movelen 32 gives bitlevel 16 and
-            // movelen 20 gives 16. The search steps 16, 8, 4, 2, 1 therefore never reach past
-            // ±(2*bitlevel-1).
+            // movelen 20 gives 16. The search steps 16, 8, 4, 2, 1 can reach ±(2*bitlevel-1),
+            // past movelen, so shifts beyond ±movelen are skipped below.
             for (; bitlevel < movelen; bitlevel <<= 1)
                 ;
             bitlevel >>= 1;
@@ -102,8 +102,9 @@ namespace Telvetia
                         int x = levelx + tx * bitlevel;
                         int y = levely + ty * bitlevel;
                         // The shifted window centre must stay at least size pixels inside the
-                        // image, so that pixel reads at pix1p + move stay in the buffer.
-                        if (posx + x >= size && posx + x < xsize - size && posy + y >= size && posy + y < ysize - size)
+                        // image, so that pixel reads at pix1p + move stay in the buffer, and the
+                        // shift within ±movelen, so that it has a place in errsarray.
+                        if (Math.Abs(x) <= movelen && Math.Abs(y) <= movelen && posx + x >= size && posx + x < xsize - size && posy + y >= size && posy + y < ysize - size)
                             if (errsarray[movelen + x, movelen + y] == 0)   // only unsearched areas
                             {
                                 long err = 0;

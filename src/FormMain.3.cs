@@ -55,7 +55,7 @@ namespace Telvetia
 				// Only the top logoymaxpercent of the frame is locked. The offsets assume 4 bytes
 				// per pixel and a row stride of exactly xsize * 4, so the logo rectangle must lie
 				// inside these locked rows.
-				BitmapData bitmapData = bitmap_new.LockBits( rect, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb ) ;
+				BitmapData bitmapData = bitmap_new.LockBits( rect, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb ) ;
 				byte* pixel = (byte*)(void*)bitmapData.Scan0 ;
 				int offset = 0 ;
 				int r = 0 ;

@@ -192,7 +192,7 @@ namespace Telvetia
 
 			if (pictureBox.Image != null) {
 				if (pictureBox.Image == bitmap_alt && unsafemap != null && goodmap != null) {
-					if (p.X < pictureBox.Image.Width && p.Y < pictureBox.Image.Height) {
+					if (p.X >= 0 && p.X < pictureBox.Image.Width && p.Y >= 0 && p.Y < pictureBox.Image.Height) {
 						label_pos.Text = label_pos.Text + " / E " + unsafemap[p.X, p.Y] + " / G " + goodmap[p.X, p.Y];
 					}
 				} else {
@@ -289,9 +289,9 @@ namespace Telvetia
 					int dy = 0;
 					long off2 = 0;
 
-					// Locked ReadOnly but written through the pointer. The 4-byte stride assumes
-					// 32bpp rows with no padding, which holds for Format32bppArgb.
-					bitmapData_current = bitmap_current.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+					// Locked ReadWrite, as it is written through the pointer. The 4-byte stride
+					// assumes 32bpp rows with no padding, which holds for Format32bppArgb.
+					bitmapData_current = bitmap_current.LockBits(rect, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
 					ptr = (byte*)bitmapData_current.Scan0;
 
 					System.Drawing.Point ro = PictureCoords(new System.Drawing.Point(mousedownx, mousedowny));

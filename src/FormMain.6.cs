@@ -50,7 +50,7 @@ namespace Telvetia
                 // All four bitmaps are locked as 32bpp ARGB, so each pixel is 4 bytes in B, G, R,
                 // A order. Every offset below is (x + y*xsize)*4, which assumes the row stride
                 // equals xsize*4.
-                bData = bitmap_current.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+                bData = bitmap_current.LockBits(bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
                 target = (byte*) (void*) bData.Scan0;
                 
                 if(bitmap_undo != null){
@@ -637,7 +637,7 @@ namespace Telvetia
             BitmapData bDataSource = null;
             long translatePosition=0;
             
-            bDataTarget = bitmap_current.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            bDataTarget = bitmap_current.LockBits(bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
             target = (byte*) (void*) bDataTarget.Scan0;
             
             // Reading from k - translatePosition moves the image content by (+translatex,

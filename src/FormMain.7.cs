@@ -436,10 +436,10 @@ namespace Telvetia {
 
                 // The while loop lets a single tall bin produce several dividers. The n < number -
                 // 1 test keeps the fixed last divider from being overwritten.
-                while ( value >= ( n + 1 ) * step && n < number - 1 )
+                while ( value >= n * step && n < number - 1 )
                 {
                     // Interpolate.
-                    Double diff = ( value - ( n + 1 ) * step ) / ( Double ) histogram[i];
+                    Double diff = ( value - n * step ) / ( Double ) histogram[i];
                     Double interpolatedvalue = ( Double ) i - diff;
 
                     if ( interpolatedvalue < 0.0 ) {

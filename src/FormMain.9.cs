@@ -135,8 +135,8 @@ namespace Telvetia
 				bdata_next = bitmap_next.LockBits( bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb ) ;
 				pn = (byte*)bdata_next.Scan0 ;
 			}
-			BitmapData bdata_average = bitmap_average.LockBits( bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb ) ;
-			BitmapData bdata_copy = bitmap_copy.LockBits( bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb ) ;
+			BitmapData bdata_average = bitmap_average.LockBits( bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb ) ;
+			BitmapData bdata_copy = bitmap_copy.LockBits( bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb ) ;
 			byte* pc = (byte*)bdata.Scan0 ;
 			byte* pa = (byte*)bdata_average.Scan0 ;
 			byte* pf = (byte*)bdata_copy.Scan0 ;

@@ -106,6 +106,12 @@ namespace Telvetia.Tests
                 Assert.Equal(Color.FromArgb(spread.R, spread.G, 255), previewSpread[3]);
                 Assert.Equal(away, previewAway[3]);
 
+                // the readout over the bar beside a stretched preview, left of the picture
+                app.Key(Keys.F5);
+                Assert.True(app.Get<float>("filler_x") > 0);
+                app.Mouse("pictureBox", "OnMouseMove", 0, 10, MouseButtons.None);
+                Assert.DoesNotContain("/ E", app.Text("label_pos"));
+
                 app.Key(Keys.Space);
                 Assert.Same(app.Form.bitmap_current, app.Form.pictureBox.Image);
 

@@ -57,6 +57,21 @@ namespace Telvetia.Tests
                 Assert.Equal("Changed levels.", app.Text("label_info"));
                 Assert.True(MeanError(app.Form.bitmap_current) < before / 5);
             }
+
+            // halves at 60 and 180 in the master, 120 and 180 in the frame: with 4 points the
+            // sections split at a third and two thirds of the pixels, so the dark half is matched
+            Func<int, Bitmap> halves = dark => Frames.Make(160, 120, (x, y) => x < 80 ? Color.FromArgb(dark, dark, dark) : Color.FromArgb(180, 180, 180));
+            using (App app = new App(halves(60), halves(120)))
+            {
+                app.Key(Keys.U);
+                app.Key(Keys.Right);
+                app.Key(Keys.S);
+                app.Get<NumericUpDown>("numericUpDown_points").Value = 4;
+                app.Key(Keys.J);
+                app.Key(Keys.J);
+                Assert.True(Frames.Diff(app.Pixel(10, 10), Color.FromArgb(60, 60, 60)) <= 1, app.Pixel(10, 10).ToString());
+                Assert.True(Frames.Diff(app.Pixel(150, 10), Color.FromArgb(180, 180, 180)) <= 1, app.Pixel(150, 10).ToString());
+            }
         }
 
         [Fact]
