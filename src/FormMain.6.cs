@@ -580,8 +580,8 @@ namespace Telvetia
             // The previous point moves down one slot before the new one is stored, so the next
             // double-click draws from the point clicked before this one.
             last_left_point2 = last_left_point;
-            last_left_mouse_x=coord.X;
-            last_left_mouse_y=coord.Y;
+            last_left_mouse_x=ee.X;
+            last_left_mouse_y=ee.Y;
             last_left_point = PictureCoords(new Point(last_left_mouse_x, last_left_mouse_y));
         }
         

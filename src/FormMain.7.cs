@@ -259,9 +259,10 @@ namespace Telvetia {
             }
 
             if ( args.Button == MouseButtons.Right ) {
-                // Values of 1 and -1 are not halved, so an offset can never become zero.
+                // Values of 1 and -1 are not halved, and halving keeps whole frames, so an offset
+                // can never become zero.
                 if ( Math.Abs( this.numericUpDown_source1.Value ) > 1 ) {
-                    this.numericUpDown_source1.Value /= 2;
+                    this.numericUpDown_source1.Value = Math.Truncate( this.numericUpDown_source1.Value / 2 );
 
                     // Source changed. Invalidate temporary image.
 
@@ -272,7 +273,7 @@ namespace Telvetia {
                 }
 
                 if ( Math.Abs( this.numericUpDown_source2.Value ) > 1 ) {
-                    this.numericUpDown_source2.Value /= 2;
+                    this.numericUpDown_source2.Value = Math.Truncate( this.numericUpDown_source2.Value / 2 );
 
                     // Source changed. Invalidate temporary image.
 

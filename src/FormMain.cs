@@ -714,10 +714,15 @@ namespace Telvetia
                 string fullname = tempfolder + marker + Stamp(true) + ".png";
 
                 // The copy lets the background thread own its own bitmap while bitmap_alt keeps
-                // changing on the UI thread. An exception on that thread is not caught by the
-                // catch below.
+                // changing on the UI thread. That thread reports its own failure, as the catch
+                // below can't see it, and frees the copy.
                 Bitmap bitmap_localcopy = new Bitmap(bitmap_alt);
-                var threadSave = new Thread(() => { bitmap_localcopy.Save(fullname, ImageFormat.Png); });
+                var threadSave = new Thread(() =>
+                {
+                    try { bitmap_localcopy.Save(fullname, ImageFormat.Png); }
+                    catch (Exception) { BeginInvoke((Action)(() => MessageBox.Show("There was a problem saving the file."))); }
+                    finally { bitmap_localcopy.Dispose(); }
+                });
                 threadSave.Start();
 
                 label_info.Text = "Preview saved";

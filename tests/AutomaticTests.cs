@@ -121,6 +121,17 @@ namespace Telvetia.Tests
                 for (int i = 0; i < 50 && !File.Exists(saved); i++) System.Threading.Thread.Sleep(100);
                 System.Threading.Thread.Sleep(300);
                 using (Bitmap file = new Bitmap(saved)) Assert.Equal(Frames.Scene(80, 60), file.GetPixel(80, 60));
+
+                // a save that fails on its thread is told, and the program goes on
+                File.Delete(saved);
+                Directory.CreateDirectory(saved);
+                bool told = false;
+                app.Dialog(() =>
+                {
+                    app.Key(Keys.Shift | Keys.S);
+                    for (int i = 0; i < 50 && !told; i++) { System.Threading.Thread.Sleep(100); Application.DoEvents(); }
+                }, box => { told = true; box.Close(); });
+                Assert.True(told);
             }
         }
 

@@ -69,6 +69,12 @@ namespace Telvetia.Tests
                 app.Mouse("button_showsource2", "OnMouseDown");
                 Assert.Equal(Color.Yellow.ToArgb(), ((Bitmap)app.Form.pictureBox.Image).GetPixel(3, 3).ToArgb());
                 app.Mouse("button_showsource2", "OnMouseUp");
+
+                // a right click on the neighbours label halves the offsets in whole frames
+                app.Get<NumericUpDown>("numericUpDown_source1").Value = -3;
+                app.Mouse("label_neighbours", "OnClick", 0, 0, MouseButtons.Right);
+                app.Mouse("label_neighbours", "OnClick", 0, 0, MouseButtons.Right);
+                Assert.Equal(-1, app.Get<NumericUpDown>("numericUpDown_source1").Value);
             }
         }
     }

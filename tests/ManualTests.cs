@@ -17,7 +17,10 @@ namespace Telvetia.Tests
         [Fact]
         public void J2_BrushClickReplacesTheSpotWithTheNeighbours()
         {
-            using (App app = new App(Frames.Still(), Frames.Spot(80, 60, 40), Frames.Still()))
+            // the spot with a scratch along row 60 running left of it
+            Bitmap scratched = Frames.Spot(80, 60, 40);
+            for (int x = 40; x < 80; x++) scratched.SetPixel(x, 60, Color.White);
+            using (App app = new App(Frames.Still(), scratched, Frames.Still()))
             {
                 app.Key(Keys.Right);
                 app.Key(Keys.OemCloseBrackets);
@@ -28,6 +31,18 @@ namespace Telvetia.Tests
                 Assert.Equal("Manual", app.Get<ComboBox>("comboBox_mode").Text);
                 Assert.True(Frames.MaxDiff(app.Form.bitmap_current, Frames.Scene, 76, 56, 85, 65) <= 2);
                 Assert.Equal("Changes:  1", app.Text("label_changes"));
+
+                // zoomed in, a double click at the scratch's far end draws the line back to the spot
+                app.Key(Keys.Add);
+                Point p = app.Form.DisplayCoords(new Point(40, 60));
+                app.Mouse("pictureBox", "OnMouseDown", p.X, p.Y);
+                app.Mouse("pictureBox", "OnMouseUp", p.X, p.Y);
+                app.Mouse("pictureBox", "OnMouseDown", p.X, p.Y, MouseButtons.Left, 2);
+                app.Mouse("pictureBox", "OnDoubleClick", p.X, p.Y, MouseButtons.Left, 2);
+                app.Mouse("pictureBox", "OnMouseUp", p.X, p.Y);
+                Assert.True(Frames.MaxDiff(app.Form.bitmap_current, Frames.Scene, 38, 58, 85, 63) <= 2);
+                // the release that ends the double click places no further brush
+                Assert.Equal("Changes:  3", app.Text("label_changes"));
             }
         }
 
