@@ -36,9 +36,9 @@ namespace Telvetia {
             Configuration newconfig=new Configuration();
             try {
                 XmlSerializer xser=new XmlSerializer(typeof(Configuration));
-                StreamReader strem=new StreamReader("png-telvetia.xml");
-                newconfig=(Configuration)xser.Deserialize(strem);
-                strem.Close();
+                using(StreamReader strem=new StreamReader("png-telvetia.xml")){
+                    newconfig=(Configuration)xser.Deserialize(strem);
+                }
             } catch {}
             return newconfig;
         }

@@ -308,6 +308,7 @@ namespace Telvetia
 				// The file is loaded into a temporary bitmap and copied, then the temporary one is
 				// disposed. This releases the lock GDI+ keeps on a file-backed bitmap.
 				this.bitmap_temp = new Bitmap(this.undoFiles[this.currentundofile]);
+				this.bitmap_current.Dispose();
 				this.bitmap_current = new Bitmap(this.bitmap_temp);
 				this.bitmap_temp.Dispose();
 				this.pictureBox.Image = this.bitmap_current;

@@ -896,6 +896,7 @@ namespace Telvetia {
         }
 
         public void UpdateLevelsPreview() {
+            this.bitmap_temp?.Dispose();
             this.bitmap_temp = new Bitmap( this.bitmap_current );
             ApplyLevels( this.bitmap_temp, 1 );
             this.pictureBox.Image = this.bitmap_temp;
@@ -1123,6 +1124,7 @@ namespace Telvetia {
             DialogResult result = this.formlevels.ShowDialog( this );
             
             if ( result == DialogResult.OK ) {
+                this.bitmap_undo?.Dispose();
                 this.bitmap_undo = this.bitmap_current;
                 this.bitmap_current = this.bitmap_temp;
                 SetChanges( this.changes + 1 );

@@ -581,6 +581,7 @@ namespace Telvetia
         {
             if (fileArray.Length == 0) return;
 
+            Bitmap bitmap_old = bitmap_current;
             bitmap_temp = new Bitmap(fileArray[pos]);
             bitmap_current = new Bitmap(bitmap_temp);
             bitmap_temp.Dispose();
@@ -596,6 +597,7 @@ namespace Telvetia
             }
 
             pictureBox.Image = bitmap_current;
+            bitmap_old?.Dispose();
             label_viewing.Text = TXT_CURRENT;
 
             xsize = bitmap_current.Width;
