@@ -973,11 +973,11 @@ namespace Telvetia
             logoysize = logoymax - logoymin + 1;
 
             // Boxes wider than a quarter or taller than a ninth of the frame, or smaller than 20
-            // by MODE_MATCH_LEVELS_LOCAL, are rejected and the logo stays unset.
+            // by 10, are rejected and the logo stays unset.
             if (logoxsize > xsize / 4 || logoysize > ysize / 9)
                 label_info.Text = "Unable to set logo - the area is too large: " + logoxsize + " x " + logoysize + " (limit is " + (xsize / 4) + " x " + (ysize / 9) + ")";
             else
-            if (logoxsize < 20 || logoysize < MODE_MATCH_LEVELS_LOCAL)
+            if (logoxsize < 20 || logoysize < 10)
                 label_info.Text = "Unable to set logo - the area is too small: " + logoxsize + " x " + logoysize;
             else
             {

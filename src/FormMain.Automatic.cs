@@ -297,13 +297,13 @@ namespace Telvetia
 						{
 							aalist.Sort() ;
 							// Takes the median, drops samples that differ from it by more than
-							// MODE_MATCH_LEVELS_LOCAL, then takes the median again. The first
+							// 10, then takes the median again. The first
 							// median always survives because it differs from itself by 0, so the
 							// list cannot become empty before the second index.
 							logocompensation = (int)aalist[aalist.Count/2] ;
 							for ( int i = ( aalist.Count - 1 ) ; i >= 0 ; i-- )
 							{
-								if ( Math.Abs( logocompensation - (int)aalist[i] ) > MODE_MATCH_LEVELS_LOCAL )
+								if ( Math.Abs( logocompensation - (int)aalist[i] ) > 10 )
 								{
 									aalist.RemoveAt( i ) ;
 								}

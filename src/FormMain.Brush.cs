@@ -248,7 +248,7 @@ namespace Telvetia
                     // A smaller inner square gives the four corner samples h1 to h4, which are
                     // read from the current frame before anything is painted. mm is at least 1 so
                     // the corners never collapse onto the centre.
-                    int mm = (brush*7/MODE_MATCH_LEVELS_LOCAL);
+                    int mm = (brush*7/10);
                     if(mm<1){
                         mm=1;
                     }

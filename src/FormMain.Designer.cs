@@ -170,7 +170,7 @@ namespace Telvetia {
 			this.flowLayoutPanel_common.Margin = new System.Windows.Forms.Padding(0);
 			this.flowLayoutPanel_common.Name = "flowLayoutPanel_common";
 			this.flowLayoutPanel_common.Size = new System.Drawing.Size(725, 29);
-			this.flowLayoutPanel_common.TabIndex = MODE_REPEAT_ACTION;
+			this.flowLayoutPanel_common.TabIndex = 12;
 			// 
 			// textBox_number
 			// 
@@ -240,7 +240,7 @@ namespace Telvetia {
 			this.label_changes.Location = new System.Drawing.Point(236, 8);
 			this.label_changes.Margin = new System.Windows.Forms.Padding(0);
 			this.label_changes.Name = "label_changes";
-			this.label_changes.Size = new System.Drawing.Size(cheadersize, 13);
+			this.label_changes.Size = new System.Drawing.Size(70, 13);
 			this.label_changes.TabIndex = 4;
 			this.label_changes.Text = "Changes: 0";
 			// 
@@ -312,7 +312,7 @@ namespace Telvetia {
 			this.flowLayoutPanel_submenu.Margin = new System.Windows.Forms.Padding(0);
 			this.flowLayoutPanel_submenu.Name = "flowLayoutPanel_submenu";
 			this.flowLayoutPanel_submenu.Size = new System.Drawing.Size(926, 88);
-			this.flowLayoutPanel_submenu.TabIndex = MODE_ADJUST_LEVELS;
+			this.flowLayoutPanel_submenu.TabIndex = 11;
 			// 
 			// comboBox_mode
 			// 
@@ -326,8 +326,8 @@ namespace Telvetia {
 			this.comboBox_mode.Location = new System.Drawing.Point(3, 5);
 			this.comboBox_mode.Margin = new System.Windows.Forms.Padding(3, 2, 3, 0);
 			this.comboBox_mode.Name = "comboBox_mode";
-			this.comboBox_mode.Size = new System.Drawing.Size(cheadersize, 21);
-			this.comboBox_mode.TabIndex = MODE_MATCH_LEVELS_LOCAL;
+			this.comboBox_mode.Size = new System.Drawing.Size(70, 21);
+			this.comboBox_mode.TabIndex = 10;
 			this.comboBox_mode.SelectedIndexChanged += new System.EventHandler(this.comboBox_mode_SelectedIndexChanged);
 			// 
 			// flowLayoutPanel_manual
@@ -450,7 +450,7 @@ namespace Telvetia {
 			this.button_brush_bigger.Margin = new System.Windows.Forms.Padding(3, 3, 0, 3);
 			this.button_brush_bigger.Name = "button_brush_bigger";
 			this.button_brush_bigger.Size = new System.Drawing.Size(23, 23);
-			this.button_brush_bigger.TabIndex = MODE_MATCH_LEVELS_LOCAL;
+			this.button_brush_bigger.TabIndex = 10;
 			this.button_brush_bigger.Text = "+";
 			this.button_brush_bigger.UseVisualStyleBackColor = true;
 			this.button_brush_bigger.Click += new System.EventHandler(this.button_brush_bigger_Click);
@@ -493,7 +493,7 @@ namespace Telvetia {
 			this.comboBox_blend.Location = new System.Drawing.Point(344, 5);
 			this.comboBox_blend.Margin = new System.Windows.Forms.Padding(0, 2, 3, 0);
 			this.comboBox_blend.Name = "comboBox_blend";
-			this.comboBox_blend.Size = new System.Drawing.Size(cheadersize, 21);
+			this.comboBox_blend.Size = new System.Drawing.Size(70, 21);
 			this.comboBox_blend.TabIndex = 34;
 			this.comboBox_blend.SelectedIndexChanged += new System.EventHandler(this.comboBox_blend_SelectedIndexChanged);
 			// 
@@ -691,7 +691,7 @@ namespace Telvetia {
 			this.flowLayoutPanel_automatic.Margin = new System.Windows.Forms.Padding(0);
 			this.flowLayoutPanel_automatic.Name = "flowLayoutPanel_automatic";
 			this.flowLayoutPanel_automatic.Size = new System.Drawing.Size(926, 59);
-			this.flowLayoutPanel_automatic.TabIndex = MODE_ADJUST_LEVELS;
+			this.flowLayoutPanel_automatic.TabIndex = 11;
 			// 
 			// button_fixbackwards
 			// 
@@ -806,7 +806,7 @@ namespace Telvetia {
 			this.comboBox_preset.Margin = new System.Windows.Forms.Padding(0, 3, 3, 3);
 			this.comboBox_preset.Name = "comboBox_preset";
 			this.comboBox_preset.Size = new System.Drawing.Size(58, 21);
-			this.comboBox_preset.TabIndex = MODE_REPEAT_ACTION;
+			this.comboBox_preset.TabIndex = 12;
 			this.comboBox_preset.SelectedIndexChanged += new System.EventHandler(this.comboBox_preset_SelectedIndexChanged);
 			// 
 			// label_accuracy
@@ -827,7 +827,7 @@ namespace Telvetia {
 			this.label_lmul.Margin = new System.Windows.Forms.Padding(0);
 			this.label_lmul.Name = "label_lmul";
 			this.label_lmul.Size = new System.Drawing.Size(22, 13);
-			this.label_lmul.TabIndex = MODE_ADJUST_LEVELS;
+			this.label_lmul.TabIndex = 11;
 			this.label_lmul.Text = "M2";
 			this.label_lmul.Click += new System.EventHandler(this.label_lmul_Click);
 			// 
@@ -889,7 +889,7 @@ namespace Telvetia {
 			this.flowLayoutPanel_fixlogo.MinimumSize = new System.Drawing.Size(29, 29);
 			this.flowLayoutPanel_fixlogo.Name = "flowLayoutPanel_fixlogo";
 			this.flowLayoutPanel_fixlogo.Size = new System.Drawing.Size(279, 29);
-			this.flowLayoutPanel_fixlogo.TabIndex = logoymaxpercent;
+			this.flowLayoutPanel_fixlogo.TabIndex = 15;
 			// 
 			// button_setlogo
 			// 
@@ -1187,7 +1187,7 @@ namespace Telvetia {
 			// numericUpDown_points
 			// 
 			this.numericUpDown_points.Increment = new decimal(new int[] {
-            MODE_REPEAT_ACTION,
+            12,
             0,
             0,
             0});

@@ -371,12 +371,12 @@ namespace Telvetia
 			}
 			else if (keyData == (Keys.Control | Keys.Left))
 			{
-				this.SetPos(this.pos - MODE_MATCH_LEVELS_LOCAL);
+				this.SetPos(this.pos - 10);
 				result = true;
 			}
 			else if (keyData == (Keys.Control | Keys.Right))
 			{
-				this.SetPos(this.pos + MODE_MATCH_LEVELS_LOCAL);
+				this.SetPos(this.pos + 10);
 				result = true;
 			}
 			else if (keyData == (Keys.Control | Keys.Alt | Keys.Left))
