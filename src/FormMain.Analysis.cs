@@ -430,8 +430,8 @@ namespace Telvetia
                     {
                         // suspicious_map works in 16x16-pixel cells, and a cell already marked is
                         // skipped.
-                        int px = x / 16;
-                        int py = y / 16;
+                        int px = x / suspicious_grid;
+                        int py = y / suspicious_grid;
 
                         if (suspicious_map[px, py] != 0)
                             continue;
@@ -974,8 +974,8 @@ namespace Telvetia
 
             // Boxes wider than a quarter or taller than a ninth of the frame, or smaller than 20
             // by 10, are rejected and the logo stays unset.
-            if (logoxsize > xsize / 4 || logoysize > ysize / 9)
-                label_info.Text = "Unable to set logo - the area is too large: " + logoxsize + " x " + logoysize + " (limit is " + (xsize / 4) + " x " + (ysize / 9) + ")";
+            if (logoxsize > xsize / logoxdivider || logoysize > ysize / logoydivider)
+                label_info.Text = "Unable to set logo - the area is too large: " + logoxsize + " x " + logoysize + " (limit is " + (xsize / logoxdivider) + " x " + (ysize / logoydivider) + ")";
             else
             if (logoxsize < 20 || logoysize < 10)
                 label_info.Text = "Unable to set logo - the area is too small: " + logoxsize + " x " + logoysize;

@@ -17,7 +17,7 @@ namespace Telvetia
 			if ( bitmap_current == null )
 				return ;
 
-			if ( comboBox_fixmode.SelectedIndex == 8 )
+			if ( comboBox_fixmode.SelectedIndex == MODE_FIX_LOGO )
 			{
 				//
 				// Auto compensate logo
@@ -30,7 +30,7 @@ namespace Telvetia
 				}
 				// The logo must be no wider than a quarter of the frame and no taller than a ninth
 				// of it.
-				if ( logoxsize > ( xsize / 4 ) || logoysize > ( ysize / 9 ) )
+				if ( logoxsize > ( xsize / logoxdivider ) || logoysize > ( ysize / logoydivider ) )
 				{
 					label_info.Text = "The logo is too large for this frame!" ;
 					return ;
@@ -594,7 +594,7 @@ namespace Telvetia
 				SetChanges( changes + 1 ) ;
 			}
 			else
-			if ( comboBox_fixmode.SelectedIndex == 9 ) // Match Levels by frame
+			if ( comboBox_fixmode.SelectedIndex == MODE_MATCH_LEVELS_GLOBAL ) // Match Levels by frame
 			{
 				if ( comboBox_levelsfrom.SelectedIndex == 0 )
 				{

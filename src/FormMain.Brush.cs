@@ -89,14 +89,14 @@ namespace Telvetia
                 // blend mode allows it. Mode 0 uses both frames, 1 only the previous, and 2 only
                 // the next.
                 if(!checkBox_position.Checked){
-                    if(prev==null || (comboBox_blend.SelectedIndex!=0 && comboBox_blend.SelectedIndex!=1) ){
+                    if(prev==null || (comboBox_blend.SelectedIndex!=BLEND_MIX && comboBox_blend.SelectedIndex!=BLEND_SOURCE_A) ){
                         uv=0;
                     }
-                    if(next==null || (comboBox_blend.SelectedIndex!=0 && comboBox_blend.SelectedIndex!=2) ){
+                    if(next==null || (comboBox_blend.SelectedIndex!=BLEND_MIX && comboBox_blend.SelectedIndex!=BLEND_SOURCE_B) ){
                         ef=0;
                     }
                 }else{
-                    if(prev!=null && next!=null && comboBox_blend.SelectedIndex==0){
+                    if(prev!=null && next!=null && comboBox_blend.SelectedIndex==BLEND_MIX){
                         // Half-size of the comparison window, about two thirds of the brush plus
                         // one. For brush 9 it is 7, giving a window of 2*7+1 = 15 pixels.
                         int comepare = brush*2/3+1;
@@ -198,7 +198,7 @@ namespace Telvetia
                         // In single-frame mode, only the offset of the one frame is searched. The
                         // other frame's weight is zeroed so the blend uses just this frame at full
                         // manual weight.
-                        if(prev != null && (comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==1)){
+                        if(prev != null && (comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_A)){
                             int m1e = 0;
                             int m1s = 0;
                             FindTranslationOfArea(bData_prev, bData, mex, mey, brush, neighbourhood, ref move1x, ref move1y, ref m1e, ref m1s, false);
@@ -206,7 +206,7 @@ namespace Telvetia
                                 label_info.Text+="     move A: "+move1x.ToString()+" "+move1y.ToString()+"  e("+m1e.ToString()+") s["+m1s.ToString()+"]";
                             }
                             ef=0;
-                        }else if(next != null && (comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==2)){
+                        }else if(next != null && (comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_B)){
                             int m3e = 0;
                             int m3s = 0;
                             FindTranslationOfArea(bData_next, bData, mex, mey, brush, neighbourhood, ref move3x, ref move3y, ref m3e, ref m3s, false);
@@ -290,7 +290,7 @@ namespace Telvetia
                     if(checkBox_lightness.Checked){
                         long mpos = mx1 + (my1*xsize);
                         if(prev != null){
-                            if(comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==1){
+                            if(comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_A){
                                 // Lightness correction takes the left and right edge pixel of each
                                 // brush row and records the mean of current minus neighbour
                                 // brightness. hr and hb are the averages of these differences,
@@ -322,7 +322,7 @@ namespace Telvetia
                             }
                         }
                         if(next != null){
-                            if(comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==2){
+                            if(comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_B){
                                 int[] levels = new int[2*(my2-my1)];
                                 long translated = (mpos + nexttranslation);
                                 long translated_off=0;
@@ -385,7 +385,7 @@ namespace Telvetia
                                 // Take values of previous and following images and copy them at proper places instead of place, where has been placed
                                 // the brush to fix the image. Make average from 2 neighbouring images.
                                 if(prev != null){
-                                    if(comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==1){
+                                    if(comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_A){
                                         if(uv>0){
                                             long translatedPos = pos+prevtranslation;
                                             cr += uv*(*(prev + (translatedPos*4+2)) + hr);
@@ -395,7 +395,7 @@ namespace Telvetia
                                     }
                                 }
                                 if(next != null){
-                                    if(comboBox_blend.SelectedIndex==0 || comboBox_blend.SelectedIndex==2){
+                                    if(comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_B){
                                         // Using the values from the following image
                                         if(ef>0){
                                             long translatedPos = pos+nexttranslation;
@@ -434,13 +434,13 @@ namespace Telvetia
                                         }
                                     }
                                     
-                                }else if(comboBox_blend.SelectedIndex==3){
+                                }else if(comboBox_blend.SelectedIndex==BLEND_INTERPOLATION_XY){
                                     // Blend mode 3 is bilinear interpolation between the four
                                     // inner corner samples.
                                     cr = (byte)((1-gravity_x)*(1-gravity_y)*h1[2] + (gravity_x)*(1-gravity_y)*h2[2] + (1-gravity_x)*(gravity_y)*h3[2] + (gravity_x)*(gravity_y)*h4[2]);
                                     cg = (byte)((1-gravity_x)*(1-gravity_y)*h1[1] + (gravity_x)*(1-gravity_y)*h2[1] + (1-gravity_x)*(gravity_y)*h3[1] + (gravity_x)*(gravity_y)*h4[1]);
                                     cb = (byte)((1-gravity_x)*(1-gravity_y)*h1[0] + (gravity_x)*(1-gravity_y)*h2[0] + (1-gravity_x)*(gravity_y)*h3[0] + (gravity_x)*(gravity_y)*h4[0]);
-                                }else if(comboBox_blend.SelectedIndex==4 || comboBox_blend.SelectedIndex==5){
+                                }else if(comboBox_blend.SelectedIndex==BLEND_INTERPOLATION_X || comboBox_blend.SelectedIndex==BLEND_INTERPOLATION_X_R){
                                     // Modes 4 and 5 blend horizontally between the left and right
                                     // edge pixels of the current row. These are read from the
                                     // target as it is being painted, so earlier writes in the row
@@ -449,7 +449,7 @@ namespace Telvetia
                                     long p2 = mx2+y*xsize;
                                     
                                     double concrete = gravity_x;
-                                    if(comboBox_blend.SelectedIndex==5){
+                                    if(comboBox_blend.SelectedIndex==BLEND_INTERPOLATION_X_R){
                                         // Mode 5 adds a random term r in 0 to 1.98. The mix factor
                                         // becomes (gravity_x + r)/3, which stays below 1.
                                         double r = random.Next(0,100);
@@ -460,13 +460,13 @@ namespace Telvetia
                                     cr = (byte)((1-concrete)*(*(target + (p1*4+2))) + concrete*(*(target + (p2*4+2))));
                                     cg = (byte)((1-concrete)*(*(target + (p1*4+1))) + concrete*(*(target + (p2*4+1))));
                                     cb = (byte)((1-concrete)*(*(target + (p1*4  ))) + concrete*(*(target + (p2*4  ))));
-                                }else if(comboBox_blend.SelectedIndex==6){
+                                }else if(comboBox_blend.SelectedIndex==BLEND_UNIFY){
                                     // Mode 6 blends each pixel halfway toward the corner-average
                                     // colour.
                                     cr = (newcolor_r + *(target + (pos*4+2)) )/2;
                                     cg = (newcolor_g + *(target + (pos*4+1)) )/2;
                                     cb = (newcolor_b + *(target + (pos*4  )) )/2;
-                                }else if(comboBox_blend.SelectedIndex==7){
+                                }else if(comboBox_blend.SelectedIndex==BLEND_NOISE){
                                     // Make noise. Not the best option.
                                     byte rb = (byte)random.Next(0,255);
                                     cr = rb;
@@ -785,13 +785,13 @@ namespace Telvetia
         private void comboBox_fixmode_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Fix mode 6 allows only forward processing.
-            if(comboBox_fixmode.SelectedIndex == 6){
+            if(comboBox_fixmode.SelectedIndex == MODE_FIX_POSITION){
                 button_fixbackwards.Enabled = false;
             }else{
                 button_fixbackwards.Enabled = true;
             }
             
-            if(comboBox_fixmode.SelectedIndex==9 || comboBox_fixmode.SelectedIndex==MODE_MATCH_LEVELS_LOCAL){
+            if(comboBox_fixmode.SelectedIndex==MODE_MATCH_LEVELS_GLOBAL || comboBox_fixmode.SelectedIndex==MODE_MATCH_LEVELS_LOCAL){
                 flowLayoutPanel_automation.Visible = false;
                 flowLayoutPanel_setposition.Visible = false;
                 button_setmaster.Visible = true;
@@ -799,7 +799,7 @@ namespace Telvetia
                 flowLayoutPanel_fixlogo.Visible = false;
                 flowLayoutPanel_adjustlevels.Visible = false;
                 
-                if(comboBox_fixmode.SelectedIndex==9){
+                if(comboBox_fixmode.SelectedIndex==MODE_MATCH_LEVELS_GLOBAL){
                     label_grid.Visible = false;
                     numericUpDown_grid.Visible = false;
                 }else{
@@ -807,7 +807,7 @@ namespace Telvetia
                     numericUpDown_grid.Visible = true;
                 }
                 
-            }else if(comboBox_fixmode.SelectedIndex==7){
+            }else if(comboBox_fixmode.SelectedIndex==MODE_SET_POSITION){
                 flowLayoutPanel_automation.Visible = false;
                 flowLayoutPanel_setposition.Visible = true;
                 button_setmaster.Visible = true;
@@ -815,7 +815,7 @@ namespace Telvetia
                 flowLayoutPanel_fixlogo.Visible = false;
                 flowLayoutPanel_adjustlevels.Visible = false;
                 
-            }else if(comboBox_fixmode.SelectedIndex==8){
+            }else if(comboBox_fixmode.SelectedIndex==MODE_FIX_LOGO){
                 flowLayoutPanel_automation.Visible = false;
                 flowLayoutPanel_setposition.Visible = false;
                 button_setmaster.Visible = false;

@@ -484,7 +484,7 @@ namespace Telvetia
 				}
 				else
 				{
-					this.comboBox_blend.SelectedIndex = 0;
+					this.comboBox_blend.SelectedIndex = BLEND_MIX;
 				}
 				result = true;
 			}
@@ -516,7 +516,7 @@ namespace Telvetia
 					this.flowLayoutPanel_manual.Show();
 					this.flowLayoutPanel_automatic.Hide();
 				}
-				this.comboBox_blend.SelectedIndex = 0;
+				this.comboBox_blend.SelectedIndex = BLEND_MIX;
 				// Ctrl+N, Ctrl+L, Ctrl+C and Ctrl+V are also passed on to base processing after
 				// they are handled here.
 				result = base.ProcessCmdKey(ref msg, keyData);
@@ -532,9 +532,9 @@ namespace Telvetia
 			{
 				// For the fix-mode letter keys, the first press selects the mode and switches to
 				// automatic. A second press, with the mode already chosen, runs it.
-				if (this.comboBox_fixmode.SelectedIndex != 0)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_SHOW_GOOD)
 				{
-					this.comboBox_fixmode.SelectedIndex = 0;
+					this.comboBox_fixmode.SelectedIndex = MODE_SHOW_GOOD;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -545,9 +545,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.V)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 1)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_SHOW_AVERAGE)
 				{
-					this.comboBox_fixmode.SelectedIndex = 1;
+					this.comboBox_fixmode.SelectedIndex = MODE_SHOW_AVERAGE;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -558,9 +558,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.A)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 2)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_SHOW_UNSAFE)
 				{
-					this.comboBox_fixmode.SelectedIndex = 2;
+					this.comboBox_fixmode.SelectedIndex = MODE_SHOW_UNSAFE;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -572,15 +572,15 @@ namespace Telvetia
 			else if (keyData == Keys.P)
 			{
 				// P only selects mode 6. Unlike the other letter keys, it never runs it.
-				this.comboBox_fixmode.SelectedIndex = 6;
+				this.comboBox_fixmode.SelectedIndex = MODE_FIX_POSITION;
 				this.comboBox_mode.SelectedIndex = 1;
 				result = true;
 			}
 			else if (keyData == Keys.F)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 5)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_FIX_SPOTS)
 				{
-					this.comboBox_fixmode.SelectedIndex = 5;
+					this.comboBox_fixmode.SelectedIndex = MODE_FIX_SPOTS;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -591,9 +591,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.R)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 3)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_SHOW_SPOTS)
 				{
-					this.comboBox_fixmode.SelectedIndex = 3;
+					this.comboBox_fixmode.SelectedIndex = MODE_SHOW_SPOTS;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -604,9 +604,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.M)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 4)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_SHOW_FIXES)
 				{
-					this.comboBox_fixmode.SelectedIndex = 4;
+					this.comboBox_fixmode.SelectedIndex = MODE_SHOW_FIXES;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -622,9 +622,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.O)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 8)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_FIX_LOGO)
 				{
-					this.comboBox_fixmode.SelectedIndex = 8;
+					this.comboBox_fixmode.SelectedIndex = MODE_FIX_LOGO;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -671,9 +671,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.I)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 7)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_SET_POSITION)
 				{
-					this.comboBox_fixmode.SelectedIndex = 7;
+					this.comboBox_fixmode.SelectedIndex = MODE_SET_POSITION;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else
@@ -684,9 +684,9 @@ namespace Telvetia
 			}
 			else if (keyData == Keys.J)
 			{
-				if (this.comboBox_fixmode.SelectedIndex != 9)
+				if (this.comboBox_fixmode.SelectedIndex != MODE_MATCH_LEVELS_GLOBAL)
 				{
-					this.comboBox_fixmode.SelectedIndex = 9;
+					this.comboBox_fixmode.SelectedIndex = MODE_MATCH_LEVELS_GLOBAL;
 					this.comboBox_mode.SelectedIndex = 1;
 				}
 				else if (this.comboBox_levelsfrom.SelectedIndex == 0)

@@ -290,7 +290,7 @@ namespace Telvetia {
         }
 
         private void comboBox_blend_SelectedIndexChanged( Object sender, EventArgs e ) {
-            if ( this.comboBox_blend.SelectedIndex < 3 ) {
+            if ( this.comboBox_blend.SelectedIndex < BLEND_INTERPOLATION_XY ) {
                 this.flowLayoutPanel_blendmix.Visible = true;
 
             } else {
@@ -373,16 +373,16 @@ namespace Telvetia {
                 for ( Int32 x = 0; x < xradius; x++ ) {
                     Double value;
 
-                    if ( channel == 0 ) {
+                    if ( channel == CHANNEL_LIGHTNESS ) {
                         value = ( 0.3f  * p[2] + 0.59f * p[1] + 0.11f * p[0] );
 
-                    } else if ( channel == 1 ) {
+                    } else if ( channel == CHANNEL_AVERAGE ) {
                         value = ( 0.3333333f * p[2] + 0.3333333f * p[1] + 0.3333333f * p[0] );
 
-                    } else if ( channel == 2 ) {
+                    } else if ( channel == CHANNEL_R ) {
                         value = p[2];   // more efficient than Convert.ToDouble()
 
-                    } else if ( channel == 3 ) {
+                    } else if ( channel == CHANNEL_G ) {
                         value = p[1];
 
                     } else {
@@ -391,7 +391,7 @@ namespace Telvetia {
 
                     // The value is scaled by 16 to a bin in 0..4080, which keeps fractional
                     // luminance. Any valid bin must fit within histogram_max.
-                    Int32 index = ( Int32 ) ( value * 16.0 );
+                    Int32 index = ( Int32 ) ( value * histogram_div );
 
                     histogram[index]++;
 
@@ -513,8 +513,8 @@ namespace Telvetia {
 
             // Overture is done, so calculate the average.
 
-            if ( points1 != null && this.comboBox_blend.SelectedIndex != 1 ) {
-                if ( points2 != null && this.comboBox_blend.SelectedIndex != 2 ) {
+            if ( points1 != null && this.comboBox_blend.SelectedIndex != BLEND_SOURCE_A ) {
+                if ( points2 != null && this.comboBox_blend.SelectedIndex != BLEND_SOURCE_B ) {
                     Double[] average = new Double[number];
 
                     for ( Int32 i = 0; i < number; i++ ) {
@@ -527,7 +527,7 @@ namespace Telvetia {
                     MatchLevelsGlobal( ref points1, channel );
                 }
 
-            } else if ( points2 != null && this.comboBox_blend.SelectedIndex != 2 ) {
+            } else if ( points2 != null && this.comboBox_blend.SelectedIndex != BLEND_SOURCE_B ) {
                 MatchLevelsGlobal( ref points2, channel );
 
             } else {
@@ -611,29 +611,29 @@ namespace Telvetia {
                 p = ( Byte* ) ( void* ) bitmapdata.Scan0 + y * bitmapdata.Stride + this.selection_x1 * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
 
                 for ( Int32 x2 = this.selection_x1; x2 < this.selection_x2; x2++ ) {
-                    if ( channel == 0 ) {
+                    if ( channel == CHANNEL_LIGHTNESS ) {
                         x = ( 0.3f  * p[2] + 0.59f * p[1] + 0.11f * p[0] );
 
-                    } else if ( channel == 1 ) {
+                    } else if ( channel == CHANNEL_AVERAGE ) {
                         x = ( 0.3333333f * p[2] + 0.3333333f * p[1] + 0.3333333f * p[0] );
 
-                    } else if ( channel == 2 ) {
+                    } else if ( channel == CHANNEL_R ) {
                         x = p[2];   // more efficient than Convert.ToDouble()
 
-                    } else if ( channel == 3 ) {
+                    } else if ( channel == CHANNEL_G ) {
                         x = p[1];
 
                     } else {
                         x = p[0];
                     }
 
-                    xbindex = ( Int32 ) ( x * 16.0 );
+                    xbindex = ( Int32 ) ( x * histogram_div );
                     xbindex = FindSection( xbindex, ref temppointsglobal );
 
                     // Maps x linearly within its section: the reference section start plus the
                     // slope times the offset from the current section start, with both converted
                     // from bins back to 0..255.
-                    Double newvalue = refpointsglobal[xbindex] / 16.0 + slopes[xbindex] * ( x - temppointsglobal[xbindex] / 16.0 );
+                    Double newvalue = refpointsglobal[xbindex] / histogram_div + slopes[xbindex] * ( x - temppointsglobal[xbindex] / histogram_div );
 
                     Double multiplier = 1.0;
 
@@ -646,7 +646,7 @@ namespace Telvetia {
 
                     // Luminance modes 0 and 1 scale all three colour bytes by the same multiplier,
                     // which keeps the hue. Modes 2 to 4 only change the one byte they measured.
-                    if ( channel <= 1 || channel == 4 ) {         // 5 undefined, possible use later
+                    if ( channel <= CHANNEL_AVERAGE || channel == CHANNEL_B ) {         // 5 undefined, possible use later
                         value = multiplier * p[0];   // unrounded old value
                         value += error_b;
                         if ( value > 255.0 ) {
@@ -664,7 +664,7 @@ namespace Telvetia {
                         error_b = value - newvalue2;
                     }
 
-                    if ( channel <= 1 || channel == 3 ) {
+                    if ( channel <= CHANNEL_AVERAGE || channel == CHANNEL_G ) {
                         value = multiplier * p[1];
                         value += error_g;
                         if ( value > 255.0 ) {
@@ -679,7 +679,7 @@ namespace Telvetia {
                         error_g = value - newvalue2;
                     }
 
-                    if ( channel <= 1 || channel == 2 ) {
+                    if ( channel <= CHANNEL_AVERAGE || channel == CHANNEL_R ) {
                         value = multiplier * p[2];
                         value += error_r;
                         if ( value > 255.0 ) {
@@ -735,8 +735,8 @@ namespace Telvetia {
 
             // Overture is done, so calculate the average.
 
-            if ( points1 != null && this.comboBox_blend.SelectedIndex != 1 ) {
-                if ( points2 != null && this.comboBox_blend.SelectedIndex != 2 ) {
+            if ( points1 != null && this.comboBox_blend.SelectedIndex != BLEND_SOURCE_A ) {
+                if ( points2 != null && this.comboBox_blend.SelectedIndex != BLEND_SOURCE_B ) {
                     Double[,][] average = new Double[division, division][];
 
                     for ( Int32 y = 0; y < division; y++ ) {
@@ -755,7 +755,7 @@ namespace Telvetia {
                     MatchLevelsLocal( ref points1, channel );
                 }
 
-            } else if ( points2 != null && this.comboBox_blend.SelectedIndex != 2 ) {
+            } else if ( points2 != null && this.comboBox_blend.SelectedIndex != BLEND_SOURCE_B ) {
                 MatchLevelsLocal( ref points2, channel );
 
             } else {
@@ -831,10 +831,10 @@ namespace Telvetia {
                 Byte* p = ( Byte* ) ( void* ) bitmapdata.Scan0 + y * bitmapdata.Stride + this.selection_x1 * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
 
                 for ( Int32 x2 = this.selection_x1; x2 < this.selection_x2; x2++ ) {
-                    if ( channel == 0 ) {
+                    if ( channel == CHANNEL_LIGHTNESS ) {
                         x = ( 0.3f  * p[2] + 0.59f * p[1] + 0.11f * p[0] );
 
-                    } else if ( channel == 1 ) {
+                    } else if ( channel == CHANNEL_AVERAGE ) {
                         x = ( 0.3333333f * p[2] + 0.3333333f * p[1] + 0.3333333f * p[0] );
 
                     } else {
@@ -855,9 +855,9 @@ namespace Telvetia {
                         Int32 cy = k < 2 ? cy1 : cy2;
                         Double weight = ( ( k & 1 ) == 0 ? 1 - wx : wx ) * ( k < 2 ? 1 - wy : wy );
                         Double[] temppoints = temppointslocal[cx, cy];
-                        Int32 xbindex = FindSection( ( Int32 ) ( x * 16.0 ), ref temppoints );
+                        Int32 xbindex = FindSection( ( Int32 ) ( x * histogram_div ), ref temppoints );
 
-                        newvalue += weight * ( refpointslocal[cx, cy][xbindex] / 16.0 + slopes[cx, cy][xbindex] * ( x - temppoints[xbindex] / 16.0 ) );
+                        newvalue += weight * ( refpointslocal[cx, cy][xbindex] / histogram_div + slopes[cx, cy][xbindex] * ( x - temppoints[xbindex] / histogram_div ) );
                     }
 
                     Double multiplier = 1.0;
@@ -869,7 +869,7 @@ namespace Telvetia {
                     // Bytes 0, 1, 2 are B, G, R; luminance modes change all three, modes 2 to 4
                     // only their own, with the rounding error carried along the row.
                     for ( Int32 b = 0; b < 3; b++ ) {
-                        if ( channel <= 1 || channel == 4 - b ) {
+                        if ( channel <= CHANNEL_AVERAGE || channel == 4 - b ) {
                             Double value = multiplier * p[b] + errors[b];
                             if ( value > 255.0 ) {
                                 value = 255.0;
@@ -898,7 +898,7 @@ namespace Telvetia {
         public void UpdateLevelsPreview() {
             this.bitmap_temp?.Dispose();
             this.bitmap_temp = new Bitmap( this.bitmap_current );
-            ApplyLevels( this.bitmap_temp, 1 );
+            ApplyLevels( this.bitmap_temp, CHANNEL_AVERAGE );
             this.pictureBox.Image = this.bitmap_temp;
             this.pictureBox.Refresh();
         }
@@ -911,7 +911,7 @@ namespace Telvetia {
                 this.formlevels.numericUpDown_mid.Value != 128 ||
                 this.formlevels.numericUpDown_max.Value < 255 ) )
             {
-                ApplyLevels( this.bitmap_current, 1 );
+                ApplyLevels( this.bitmap_current, CHANNEL_AVERAGE );
                 this.pictureBox.Refresh();
                 SetChanges( this.changes + 1 );
             }
@@ -971,16 +971,16 @@ namespace Telvetia {
                 error_b = 0;
 
                 for ( Int32 x = 0; x < xmax; x++ ) {
-                    if ( channel == 0 ) {
+                    if ( channel == CHANNEL_LIGHTNESS ) {
                         x4 = ( 0.3f  * p2[2] + 0.59f * p2[1] + 0.11f * p2[0] );
 
-                    } else if ( channel == 1 ) {
+                    } else if ( channel == CHANNEL_AVERAGE ) {
                         x4 = ( 0.3333333f * p2[2] + 0.3333333f * p2[1] + 0.3333333f * p2[0] );
 
-                    } else if ( channel == 2 ) {
+                    } else if ( channel == CHANNEL_R ) {
                         x4 = p2[2];
 
-                    } else if ( channel == 3 ) {
+                    } else if ( channel == CHANNEL_G ) {
                         x4 = p2[1];
 
                     } else {
@@ -1004,7 +1004,7 @@ namespace Telvetia {
 
                     Double newvalue2;
 
-                    if ( channel <= 1 || channel == 4 ) {         // 5 undefined, possible use later
+                    if ( channel <= CHANNEL_AVERAGE || channel == CHANNEL_B ) {         // 5 undefined, possible use later
                         Double value = multiplier * p2[0];   // unrounded old value
                         value += error_b;
                         if ( value > 255.0 ) {
@@ -1019,7 +1019,7 @@ namespace Telvetia {
                         error_b = value - newvalue2;
                     }
 
-                    if ( channel <= 1 || channel == 3 ) {
+                    if ( channel <= CHANNEL_AVERAGE || channel == CHANNEL_G ) {
                         Double value = multiplier * p2[1];
                         value += error_g;
                         if ( value > 255.0 ) {
@@ -1034,7 +1034,7 @@ namespace Telvetia {
                         error_g = value - newvalue2;
                     }
 
-                    if ( channel <= 1 || channel == 2 ) {
+                    if ( channel <= CHANNEL_AVERAGE || channel == CHANNEL_R ) {
                         Double value = multiplier * p2[2];
                         value += error_r;
                         if ( value > 255.0 ) {
@@ -1101,16 +1101,16 @@ namespace Telvetia {
 
             Int32[] histogram = new Int32[histogram_max];
 
-            CreateHistogram( this.bitmap_temp, 0, 0, this.xsize, this.ysize, 1, ref histogram );
+            CreateHistogram( this.bitmap_temp, 0, 0, this.xsize, this.ysize, CHANNEL_AVERAGE, ref histogram );
 
             for ( Int32 i = 0; i < histogram_max; i++ ) {
                 // Merges the 16 sub-bins of each level into one count per level 0..255, clearing
                 // each slot when its first sub-bin arrives.
-                if ( i % 16 == 0 ) {
-                    this.formlevels.histogram_values[i / 16] = 0;
+                if ( i % histogram_div == 0 ) {
+                    this.formlevels.histogram_values[i / histogram_div] = 0;
                 }
 
-                this.formlevels.histogram_values[i / 16] += histogram[i];
+                this.formlevels.histogram_values[i / histogram_div] += histogram[i];
             }
 
             this.formlevels.UpdateHistogramValues();
@@ -1234,7 +1234,7 @@ namespace Telvetia {
                         // Offset 66 is the first byte of the first bit plane, 4 bytes before the
                         // 70-byte header ends; clearing a bit there turns the pixel off in the
                         // first plane, which starts filled with 255 from index 62.
-                        curdata[66 /* == cheadersize - 4 */ + offset2] &= ( Byte ) ~tempbyte;
+                        curdata[cheadersize - 4 + offset2] &= ( Byte ) ~tempbyte;
                     }
 
                     if ( ( val & 2 ) > 0 ) {

@@ -243,7 +243,7 @@ namespace Telvetia
 			
 			if (mousedown) {
 				// check if dragged
-				if (Math.Abs(e.X - mousedownx) > 8 || Math.Abs(e.Y - mousedowny) > 8 || dragged) {
+				if (Math.Abs(e.X - mousedownx) > dragmin || Math.Abs(e.Y - mousedowny) > dragmin || dragged) {
 					if (!dragged) {
 						dragged = true;
 						Cursor.Hide();
@@ -256,7 +256,7 @@ namespace Telvetia
 
 					Rectangle rect = new Rectangle(0, 0, xsize, ysize);
 					Bitmap sample = bitmap_undo;
-					if (comboBox_blend.SelectedIndex == 1) {    // previous image
+					if (comboBox_blend.SelectedIndex == BLEND_SOURCE_A) {    // previous image
 						if (bitmap_prev == null && pos > 0) {
 							bitmap_prev = new Bitmap(fileArray[pos - 1]);
 						}
@@ -266,7 +266,7 @@ namespace Telvetia
 						if (bitmap_prev.Width != xsize || bitmap_prev.Height != ysize) { return; }
 						sample = bitmap_prev;
 					}
-					if (comboBox_blend.SelectedIndex == 2) {    // next image
+					if (comboBox_blend.SelectedIndex == BLEND_SOURCE_B) {    // next image
 						if (bitmap_next == null && pos < fileArray.Length - 1) {
 							bitmap_next = new Bitmap(fileArray[pos + 1]);
 						}
@@ -423,7 +423,7 @@ namespace Telvetia
 
 			// Repeats the drag test because a fast release can arrive with no move event past the
 			// threshold.
-			if (Math.Abs(e.X - mousedownx) > 8 || Math.Abs(e.Y - mousedowny) > 8) {
+			if (Math.Abs(e.X - mousedownx) > dragmin || Math.Abs(e.Y - mousedowny) > dragmin) {
 				dragged = true;
 			}
 			if (dragged) {

@@ -468,7 +468,7 @@ namespace Telvetia
             pictureBox.Dock = DockStyle.None;
             comboBox_compensation.SelectedIndex = 0;
             comboBox_logoblur.SelectedIndex = 2;
-            comboBox_blend.SelectedIndex = 0;
+            comboBox_blend.SelectedIndex = BLEND_MIX;
             comboBox_levelsfrom.SelectedIndex = conf.levelssource;
             comboBox_levelschannel.SelectedIndex = conf.levelschannel;
             numericUpDown_points.Value = conf.levelspoints;
