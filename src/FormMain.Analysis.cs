@@ -64,11 +64,9 @@ namespace Telvetia
             if (maxvalbottom < 0)
                 return false;
 
-            byte* pix1p = null;
-            pix1p = (byte*)(void*)bd1.Scan0;
+            byte* pix1p = (byte*)bd1.Scan0;
 
-            byte* pix2p = null;
-            pix2p = (byte*)(void*)bd2.Scan0;
+            byte* pix2p = (byte*)bd2.Scan0;
 
             // Indexed [movelen+x, movelen+y], so any shift from -movelen to +movelen can be
             // recorded.
@@ -180,11 +178,9 @@ namespace Telvetia
             if (bd2 == null)
                 return false;
 
-            byte* pix1p = null;
-            pix1p = (byte*)(void*)bd1.Scan0;
+            byte* pix1p = (byte*)bd1.Scan0;
 
-            byte* pix2p = null;
-            pix2p = (byte*)(void*)bd2.Scan0;
+            byte* pix2p = (byte*)bd2.Scan0;
 
             long[,] errsarray = new long[2 * movelen + 1, 2 * movelen + 1];
 
@@ -364,8 +360,8 @@ namespace Telvetia
 
             Rectangle bounds = new Rectangle(0, 0, xsize, ysize);
             BitmapData bdata = bitmap_current.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-            byte* pixPointer = (byte*)(void*)bdata.Scan0;
-            byte* pixColorPointer = (byte*)(void*)bdata.Scan0;
+            byte* pixPointer = (byte*)bdata.Scan0;
+            byte* pixColorPointer = (byte*)bdata.Scan0;
 
             byte* pixPrev = null;
             if (bitmap_prev != null)
@@ -373,7 +369,7 @@ namespace Telvetia
                 if (bitmap_prev.Width == xsize && bitmap_prev.Height == ysize)
                 {
                     bdata_prev = bitmap_prev.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-                    pixPrev = (byte*)(void*)bdata_prev.Scan0;
+                    pixPrev = (byte*)bdata_prev.Scan0;
                 }
                 else
                 {
@@ -395,7 +391,7 @@ namespace Telvetia
                 if (bitmap_next.Width == xsize && bitmap_next.Height == ysize)
                 {
                     bdata_next = bitmap_next.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-                    pixNext = (byte*)(void*)bdata_next.Scan0;
+                    pixNext = (byte*)bdata_next.Scan0;
                 }
                 else
                 {
@@ -469,7 +465,7 @@ namespace Telvetia
 
                         // checking for unique color
                         int pos3 = (x + y * xsize) * 4;
-                        pixColorPointer = (byte*)(void*)bdata.Scan0;
+                        pixColorPointer = (byte*)bdata.Scan0;
                         byte r = pixColorPointer[pos3 + 2];
                         byte g = pixColorPointer[pos3 + 1];
                         byte b = pixColorPointer[pos3 + 0];
@@ -497,11 +493,11 @@ namespace Telvetia
 
                         byte* pixPrevColors = null;
                         if (bdata_prev != null)
-                            pixPrevColors = (byte*)(void*)bdata_prev.Scan0;
+                            pixPrevColors = (byte*)bdata_prev.Scan0;
 
                         byte* pixNextColors = null;
                         if (bdata_next != null)
-                            pixNextColors = (byte*)(void*)bdata_next.Scan0;
+                            pixNextColors = (byte*)bdata_next.Scan0;
 
                         bool similarfound = false;
 
@@ -540,35 +536,35 @@ namespace Telvetia
                             // neighbouring flagged cell (value >128), and 255 starts a new chunk.
                             // Only 255 reports a glitch.
                             if (suspicious_map[px, py] == 1)
-                                MarkSuspiciousSquare((byte*)(void*)bdata.Scan0, px, py, 0xff0000ff);
+                                MarkSuspiciousSquare((byte*)bdata.Scan0, px, py, 0xff0000ff);
                             else
                             if (px > 0 && suspicious_map[px - 1, py] > 128)
                             {
                                 suspicious_map[px, py] = 129;
-                                MarkSuspiciousSquare((byte*)(void*)bdata.Scan0, px, py, 0xff00ff00);
+                                MarkSuspiciousSquare((byte*)bdata.Scan0, px, py, 0xff00ff00);
                             }
                             else
                             if (py > 0 && suspicious_map[px, py - 1] > 128)
                             {
                                 suspicious_map[px, py] = 130;
-                                MarkSuspiciousSquare((byte*)(void*)bdata.Scan0, px, py, 0xffff0000);
+                                MarkSuspiciousSquare((byte*)bdata.Scan0, px, py, 0xffff0000);
                             }
                             else
                             if (px + 1 < suspicious_map.GetLength(0) && suspicious_map[px + 1, py] > 128)
                             {
                                 suspicious_map[px, py] = 130;
-                                MarkSuspiciousSquare((byte*)(void*)bdata.Scan0, px, py, 0xff808000);
+                                MarkSuspiciousSquare((byte*)bdata.Scan0, px, py, 0xff808000);
                             }
                             else
                             if (px + 1 < suspicious_map.GetLength(0) && py > 0 && suspicious_map[px + 1, py - 1] > 128)
                             {
                                 suspicious_map[px, py] = 130;
-                                MarkSuspiciousSquare((byte*)(void*)bdata.Scan0, px, py, 0xff808000);
+                                MarkSuspiciousSquare((byte*)bdata.Scan0, px, py, 0xff808000);
                             }
                             else
                             {
                                 suspicious_map[px, py] = 255;
-                                MarkSuspiciousSquare((byte*)(void*)bdata.Scan0, px, py, 0xffffff00);
+                                MarkSuspiciousSquare((byte*)bdata.Scan0, px, py, 0xffffff00);
 
                                 if (localglitchlist.FindIndex((item) => item.x == x && item.y == y) == -1)
                                     localglitchlist.Add(new Glitch(pos, x, y));
@@ -687,7 +683,7 @@ namespace Telvetia
             int xsize = bdata.Width;
             int ysize = bdata.Height;
 
-            byte* pixPointer = (byte*)(void*)bdata.Scan0;
+            byte* pixPointer = (byte*)bdata.Scan0;
 
             // horizontal
 
@@ -787,12 +783,10 @@ namespace Telvetia
                                 else
                                     transa = FindTranslationOfArea(bData1, bData2, x, y, 16, distancea, ref move1x, ref move1y, ref terr1, ref steps, true);
 
-                                int thrz = terr1;
-
                                 // Weight falls quadratically with the match error. Example:
                                 // weightlimit=100 and error 50 give (0.5)^2*100 = 25, and an error
                                 // of at least weightlimit gives 0.
-                                double part = weightlimit - thrz;
+                                double part = weightlimit - terr1;
 
                                 if (part < 0)
                                     part = 0;
@@ -812,9 +806,7 @@ namespace Telvetia
                                 else
                                     transb = FindTranslationOfArea(bData3, bData2, x, y, 16, distancea, ref move3x, ref move3y, ref terr3, ref steps, true);
 
-                                int thrz = terr3;
-
-                                double part = weightlimit - thrz;
+                                double part = weightlimit - terr3;
 
                                 if (part < 0)
                                     part = 0;
@@ -1009,7 +1001,7 @@ namespace Telvetia
                             // proportional below that. Example: maxval 200 and val 100 give alpha
                             // 127.
                             if (val >= maxval * 85 / 100)
-                                logo_bitmap[xx, yy, 3] = (byte)(255);
+                                logo_bitmap[xx, yy, 3] = 255;
                             else
                                 logo_bitmap[xx, yy, 3] = (byte)(val * 255 / maxval);
                         }

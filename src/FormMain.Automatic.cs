@@ -56,7 +56,7 @@ namespace Telvetia
 				// per pixel and a row stride of exactly xsize * 4, so the logo rectangle must lie
 				// inside these locked rows.
 				BitmapData bitmapData = bitmap_new.LockBits( rect, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb ) ;
-				byte* pixel = (byte*)(void*)bitmapData.Scan0 ;
+				byte* pixel = (byte*)bitmapData.Scan0 ;
 				int offset = 0 ;
 				int r = 0 ;
 				int g = 0 ;

@@ -51,11 +51,11 @@ namespace Telvetia
                 // A order. Every offset below is (x + y*xsize)*4, which assumes the row stride
                 // equals xsize*4.
                 bData = bitmap_current.LockBits(bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
-                target = (byte*) (void*) bData.Scan0;
+                target = (byte*)bData.Scan0;
                 
                 if(bitmap_undo != null){
                     bDataSource = bitmap_undo.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-                    source = (byte*) (void*) bData.Scan0;
+                    source = (byte*)bData.Scan0;
                 }else{
                     // Without an undo bitmap, the source shares the current bitmap's lock. The
                     // unlock step at the end compares bDataSource with bData so that this shared
@@ -71,7 +71,7 @@ namespace Telvetia
                 if(bitmap_prev != null){
                     if(bitmap_prev.Width == xsize && bitmap_prev.Height == ysize){
                         bData_prev = bitmap_prev.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-                        prev = (byte*) (void*) bData_prev.Scan0;
+                        prev = (byte*)bData_prev.Scan0;
                     }else{
                         MessageBox.Show("The size of the previous image is different!");
                     }
@@ -79,7 +79,7 @@ namespace Telvetia
                 if(bitmap_next != null){
                     if(bitmap_next.Width  == xsize && bitmap_next.Height == ysize){
                         bData_next = bitmap_next.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-                        next = (byte*) (void*) bData_next.Scan0;
+                        next = (byte*)bData_next.Scan0;
                     }else{
                         MessageBox.Show("The size of the following image is different!");
                     }
@@ -370,9 +370,9 @@ namespace Telvetia
                         // bilinear and horizontal interpolation factors. A box one pixel wide or
                         // tall divides by zero here, which gives NaN or infinity in double
                         // arithmetic, not an exception.
-                        double gravity_y = (double)(y-my1) / (double)(my2-my1);
+                        double gravity_y = (double)(y-my1) / (my2-my1);
                         for(int x=mx1; x<=mx2; x++){
-                            double gravity_x = (double)(x-mx1) / (double)(mx2-mx1);
+                            double gravity_x = (double)(x-mx1) / (mx2-mx1);
                             double dist = (Math.Pow(x-mex, 2) + Math.Pow(y-mey, 2));
                             dist = Math.Sqrt(dist);
                             if(dist <= brush){
@@ -489,9 +489,7 @@ namespace Telvetia
                                         concrete=1;
                                     }
                                     
-                                    double concreted = 0;
-                                    
-                                    concreted = (1-concrete)*cr + concrete*(*(target + (pos*4+2)));
+                                    double concreted = (1-concrete)*cr + concrete*(*(target + (pos*4+2)));
                                     *(target + ( pos*4   + 2 )) = (byte)concreted;
                                     concreted = (1-concrete)*cg + concrete*(*(target + (pos*4   + 1)));
                                     *(target + ( pos*4+1 )) = (byte)concreted;
@@ -530,11 +528,11 @@ namespace Telvetia
             // Brush placements along the line are spaced one brush radius apart. Position 0 lands
             // on the second point, and the walk stops before reaching the first. Two equal points
             // give an infinite step and a single placement.
-            double linestep = ((double)brush/dist);
+            double linestep = brush/dist;
             
             double position = 0;
             while(position<1){
-                PlaceBrush((int)Math.Round( ((double)position*(double)sx1) + ((double)(1-position)*(double)sx2) ), (int)Math.Round(((double)position*(double)sy1) + ((double)(1-position)*(double)sy2) ), false );
+                PlaceBrush((int)Math.Round( position*sx1 + (1-position)*sx2 ), (int)Math.Round( position*sy1 + (1-position)*sy2 ), false );
                 position+=linestep;
             }
         }
@@ -575,8 +573,7 @@ namespace Telvetia
             pictureBox.Refresh();
             
             // Milliseconds, taken from 100-ns ticks.
-            long curtime = DateTime.Now.Ticks/10000;
-            last_left_mouse_time = curtime;
+            last_left_mouse_time = DateTime.Now.Ticks/10000;
             // The previous point moves down one slot before the new one is stored, so the next
             // double-click draws from the point clicked before this one.
             last_left_point2 = last_left_point;
@@ -638,7 +635,7 @@ namespace Telvetia
             long translatePosition=0;
             
             bDataTarget = bitmap_current.LockBits(bounds, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb);
-            target = (byte*) (void*) bDataTarget.Scan0;
+            target = (byte*)bDataTarget.Scan0;
             
             // Reading from k - translatePosition moves the image content by (+translatex,
             // +translatey). Pixels whose source falls outside the frame keep their old values
@@ -646,7 +643,7 @@ namespace Telvetia
             translatePosition = translatex+translatey*xsize;
             
             bDataSource = bitmap_undo.LockBits(bounds, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-            source = (byte*) (void*) bDataSource.Scan0;
+            source = (byte*)bDataSource.Scan0;
             
             for(int y=0; y<ysize; y++){
                 for(int x=0; x<xsize; x++){

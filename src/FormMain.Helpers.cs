@@ -13,7 +13,7 @@ namespace Telvetia
 {
 	public partial class FormMain : Form
 	{
-		private static void PropagateValue(ref byte[,] bmap, ref FormMain.PropagationState e, ref FormMain.PixelData p)
+		private static void PropagateValue(ref byte[,] bmap, ref PropagationState e, ref PixelData p)
 		{
 			// Decrement before comparing, so each step along the path is one dimmer; zero stays
 			// zero instead of wrapping to 255.
@@ -50,8 +50,8 @@ namespace Telvetia
 		/// </summary>
 		private static unsafe void Blur(ref byte[,] map, byte ext, bool changebitmap, int xsize, ref int lastval, int x, int y, byte* pixPointer)
 		{
-			FormMain.PropagationState e = new FormMain.PropagationState { lastval = (byte)lastval, x = x, y = y, ext = ext, changebitmap = changebitmap, xsize = xsize };
-			FormMain.PixelData p = new FormMain.PixelData { pixPointer = pixPointer };
+			PropagationState e = new PropagationState { lastval = (byte)lastval, x = x, y = y, ext = ext, changebitmap = changebitmap, xsize = xsize };
+			PixelData p = new PixelData { pixPointer = pixPointer };
 			PropagateValue(ref map, ref e, ref p);
 			lastval = e.lastval;
 		}

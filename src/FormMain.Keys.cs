@@ -70,10 +70,9 @@ namespace Telvetia
 			if (this.undoFiles.Length != 0)
 			{
 				this.currentundofile = 0;
-				IComparer comparer = new FormMain.ReverseComparer();
 				// Undo walks this array from index 0, so this sort order decides which copy is
 				// restored first.
-				Array.Sort(this.undoFiles, comparer);
+				Array.Sort(this.undoFiles, new ReverseComparer());
 				this.button_undo.Enabled = true;
 				this.label_changes.Text = "Undo files: " + this.undoFiles.Length.ToString();
 			}
@@ -213,7 +212,7 @@ namespace Telvetia
 			{
 				this.label_total.Text = "/ " + this.fileArray.Length.ToString();
 				// The stop-at control cannot go past the number of frames.
-				this.numericUpDown_stopat.Maximum = (decimal)this.fileArray.Length;
+				this.numericUpDown_stopat.Maximum = this.fileArray.Length;
 				return;
 			}
 			this.label_total.Text = "/ 0";
@@ -263,8 +262,8 @@ namespace Telvetia
 						}
 						// Long arithmetic keeps the product from overflowing on large images.
 						// Example: scroll 300, pivot 200, zoom 2 to 4 gives (500*4/2)-200 = 800.
-						long x = ((long)(this.panelPicture.HorizontalScroll.Value + num2) * (long)this.zoom / (long)num) - (long)num2;
-						long y = ((long)(this.panelPicture.VerticalScroll.Value + num3) * (long)this.zoom / (long)num) - (long)num3;
+						long x = ((long)(this.panelPicture.HorizontalScroll.Value + num2) * this.zoom / num) - num2;
+						long y = ((long)(this.panelPicture.VerticalScroll.Value + num3) * this.zoom / num) - num3;
 						this.panelPicture.AutoScrollPosition = new Point((int)x, (int)y);
 					}
 				}
@@ -478,9 +477,7 @@ namespace Telvetia
 				}
 				if (this.comboBox_blend.SelectedIndex < this.comboBox_blend.Items.Count - 1)
 				{
-					ComboBox comboBox = this.comboBox_blend;
-					int selectedIndex = comboBox.SelectedIndex;
-					comboBox.SelectedIndex = selectedIndex + 1;
+					this.comboBox_blend.SelectedIndex++;
 				}
 				else
 				{
@@ -498,9 +495,7 @@ namespace Telvetia
 				}
 				if (this.comboBox_blend.SelectedIndex > 0)
 				{
-					ComboBox comboBox = this.comboBox_blend;
-					int selectedIndex = comboBox.SelectedIndex;
-					comboBox.SelectedIndex = selectedIndex - 1;
+					this.comboBox_blend.SelectedIndex--;
 				}
 				else
 				{
@@ -722,9 +717,7 @@ namespace Telvetia
 			{
 				if (this.comboBox_levelsfrom.SelectedIndex < this.comboBox_levelsfrom.Items.Count - 1)
 				{
-					ComboBox comboBox = this.comboBox_levelsfrom;
-					int selectedIndex = comboBox.SelectedIndex;
-					comboBox.SelectedIndex = selectedIndex + 1;
+					this.comboBox_levelsfrom.SelectedIndex++;
 				}
 				else
 				{
@@ -736,9 +729,7 @@ namespace Telvetia
 			{
 				if (this.comboBox_levelschannel.SelectedIndex < this.comboBox_levelschannel.Items.Count - 1)
 				{
-					ComboBox comboBox = this.comboBox_levelschannel;
-					int selectedIndex = comboBox.SelectedIndex;
-					comboBox.SelectedIndex = selectedIndex + 1;
+					this.comboBox_levelschannel.SelectedIndex++;
 				}
 				else
 				{
@@ -823,9 +814,7 @@ namespace Telvetia
 				}
 				else
 				{
-					ComboBox comboBox = this.comboBox_logoblur;
-					int selectedIndex = comboBox.SelectedIndex;
-					comboBox.SelectedIndex = selectedIndex + 1;
+					this.comboBox_logoblur.SelectedIndex++;
 				}
 				result = true;
 			}
@@ -907,90 +896,19 @@ namespace Telvetia
 			}
 			else if (keyData == (Keys.Control | Keys.I))
 			{
-				Rectangle rectangle = base.RectangleToScreen(base.ClientRectangle);
-				int num = rectangle.Top - base.Top;
-				string text = "";
-				string[] array = new string[6];
-				array[0] = text;
-				array[1] = "Dialog position:\t";
-				array[2] = base.Left.ToString();
-				array[3] = " x ";
-				array[4] = base.Top.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "Dialog size:\t";
-				array[2] = base.Width.ToString();
-				array[3] = " x ";
-				array[4] = base.Height.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				text = text + "Header height:\t" + num.ToString() + "\n";
-				array = new string[6];
-				array[0] = text;
-				array[1] = "Menu position:\t";
-				array[2] = this.flowLayoutPanel_Main.Left.ToString();
-				array[3] = " x ";
-				array[4] = this.flowLayoutPanel_Main.Top.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "Menu size:\t";
-				array[2] = this.flowLayoutPanel_Main.Width.ToString();
-				array[3] = " x ";
-				array[4] = this.flowLayoutPanel_Main.Height.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "Panel position:\t";
-				array[2] = this.panelPicture.Left.ToString();
-				array[3] = " x ";
-				array[4] = this.panelPicture.Top.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "Panel size:\t";
-				array[2] = this.panelPicture.Width.ToString();
-				array[3] = " x ";
-				array[4] = this.panelPicture.Height.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "PicBox position:\t";
-				array[2] = this.pictureBox.Left.ToString();
-				array[3] = " x ";
-				array[4] = this.pictureBox.Top.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "PicBox size:\t";
-				array[2] = this.pictureBox.Width.ToString();
-				array[3] = " x ";
-				array[4] = this.pictureBox.Height.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "Image size:\t";
-				array[2] = this.pictureBox.Image.Width.ToString();
-				array[3] = " x ";
-				array[4] = this.pictureBox.Image.Height.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
-				array = new string[6];
-				array[0] = text;
-				array[1] = "Scroll position\t";
-				array[2] = this.panelPicture.HorizontalScroll.Value.ToString();
-				array[3] = " x ";
-				array[4] = this.panelPicture.VerticalScroll.Value.ToString();
-				array[5] = "\n";
-				text = string.Concat(array);
+				Rectangle rectangle = this.RectangleToScreen(this.ClientRectangle);
+				int headerheight = rectangle.Top - this.Top;
+				string text = "Dialog position:\t" + this.Left + " x " + this.Top + "\n";
+				text += "Dialog size:\t" + this.Width + " x " + this.Height + "\n";
+				text += "Header height:\t" + headerheight + "\n";
+				text += "Menu position:\t" + this.flowLayoutPanel_Main.Left + " x " + this.flowLayoutPanel_Main.Top + "\n";
+				text += "Menu size:\t" + this.flowLayoutPanel_Main.Width + " x " + this.flowLayoutPanel_Main.Height + "\n";
+				text += "Panel position:\t" + this.panelPicture.Left + " x " + this.panelPicture.Top + "\n";
+				text += "Panel size:\t" + this.panelPicture.Width + " x " + this.panelPicture.Height + "\n";
+				text += "PicBox position:\t" + this.pictureBox.Left + " x " + this.pictureBox.Top + "\n";
+				text += "PicBox size:\t" + this.pictureBox.Width + " x " + this.pictureBox.Height + "\n";
+				text += "Image size:\t" + this.pictureBox.Image.Width + " x " + this.pictureBox.Image.Height + "\n";
+				text += "Scroll position\t" + this.panelPicture.HorizontalScroll.Value + " x " + this.panelPicture.VerticalScroll.Value + "\n";
 				text = text + "Scroll pos saved\t" + this.scrollposx.ToString() + " x " + this.scrollposy.ToString() + "\n";
 				MessageBox.Show(text, "Information");
 				result = true;
@@ -1000,30 +918,12 @@ namespace Telvetia
 				string text = "Local\t" + this.localglitchlist.Count.ToString() + "\n";
 				foreach (Glitch glitch in this.localglitchlist)
 				{
-					text = string.Concat(new string[]
-					{
-						text,
-						glitch.id.ToString(),
-						"\t",
-						glitch.x.ToString(),
-						"\t",
-						glitch.y.ToString(),
-						"\t\n"
-					});
+					text += glitch.id + "\t" + glitch.x + "\t" + glitch.y + "\t\n";
 				}
 				text += "\nGlobal\t" + this.globalglitchlist.Count.ToString() + "\n";
-				foreach (Glitch glitch2 in this.globalglitchlist)
+				foreach (Glitch glitch in this.globalglitchlist)
 				{
-					text = string.Concat(new string[]
-					{
-						text,
-						glitch2.id.ToString(),
-						"\t",
-						glitch2.x.ToString(),
-						"\t",
-						glitch2.y.ToString(),
-						"\t\n"
-					});
+					text += glitch.id + "\t" + glitch.x + "\t" + glitch.y + "\t\n";
 				}
 				MessageBox.Show(text, "Possible glitches");
 				result = true;

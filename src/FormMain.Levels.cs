@@ -363,12 +363,12 @@ namespace Telvetia {
             Int32 yradius = y2 - y1;
             BitmapData bitmapdata = bitmap.LockBits( rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb );
 
-            Byte* p = ( Byte* ) ( void* ) bitmapdata.Scan0;
+            Byte* p = ( Byte* ) bitmapdata.Scan0;
 
             for ( Int32 y = 0; y < yradius; y++ ) {
                 // The row start is computed from xmax * 4 rather than from Stride. These are equal
                 // for 32bppArgb, because each row is a whole number of 4-byte pixels.
-                p = ( Byte* ) ( void* ) bitmapdata.Scan0 + ( ( y1 + y ) * xmax + x1 ) * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
+                p = ( Byte* ) bitmapdata.Scan0 + ( ( y1 + y ) * xmax + x1 ) * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
 
                 for ( Int32 x = 0; x < xradius; x++ ) {
                     Double value;
@@ -423,7 +423,7 @@ namespace Telvetia {
             // step is the pixel count each section should hold. number must be at least 2,
             // otherwise this divides by zero. Example: a 100 x 100 selection with 5 points gives
             // step 2500.
-            Int64 step = ( Int64 ) xradius * ( Int64 ) yradius / ( Int64 ) ( number - 1 );
+            Int64 step = ( Int64 ) xradius * yradius / ( number - 1 );
 
             points[0] = 0.0;
             // The top divider is fixed at 4080, which is 255 * 16, the largest bin a pixel can
@@ -595,7 +595,7 @@ namespace Telvetia {
             Rectangle rectangle = new Rectangle( 0, 0, this.xsize, this.ysize );
             BitmapData bitmapdata = this.bitmap_current.LockBits( rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb );
 
-            Byte* p = ( Byte* ) ( void* ) bitmapdata.Scan0;
+            Byte* p = ( Byte* ) bitmapdata.Scan0;
 
             Double error_r = 0;
             Double error_g = 0;
@@ -608,7 +608,7 @@ namespace Telvetia {
                 error_g = 0;
                 error_b = 0;
 
-                p = ( Byte* ) ( void* ) bitmapdata.Scan0 + y * bitmapdata.Stride + this.selection_x1 * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
+                p = ( Byte* ) bitmapdata.Scan0 + y * bitmapdata.Stride + this.selection_x1 * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
 
                 for ( Int32 x2 = this.selection_x1; x2 < this.selection_x2; x2++ ) {
                     if ( channel == CHANNEL_LIGHTNESS ) {
@@ -828,7 +828,7 @@ namespace Telvetia {
                 Int32 cy2 = Math.Min( division - 1, cy1 + 1 );
                 Double wy = Math.Max( 0.0, Math.Min( 1.0, fy - cy1 ) );
 
-                Byte* p = ( Byte* ) ( void* ) bitmapdata.Scan0 + y * bitmapdata.Stride + this.selection_x1 * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
+                Byte* p = ( Byte* ) bitmapdata.Scan0 + y * bitmapdata.Stride + this.selection_x1 * 4;  // for 32bppArgb, 32 = 4 * 8, a multiple of 8
 
                 for ( Int32 x2 = this.selection_x1; x2 < this.selection_x2; x2++ ) {
                     if ( channel == CHANNEL_LIGHTNESS ) {
@@ -943,7 +943,7 @@ namespace Telvetia {
 
             // x3 is the vertex of the parabola. If it falls inside the range the curve turns back
             // and is not monotonic there.
-            Double x3 = - ( Double ) m / 2.0 / ( Double ) n;
+            Double x3 = - m / 2.0 / n;
 
             if ( x3 > 0.0 && x3 < 1.0 ) {
                 this.formlevels.label_info.Text = "The adjustment curve is too weird! =(";
@@ -956,7 +956,7 @@ namespace Telvetia {
             Rectangle rectangle = new Rectangle( 0, 0, xmax, ymax );
             BitmapData bitmapdata = bitmap.LockBits( rectangle, ImageLockMode.ReadWrite, PixelFormat.Format32bppArgb );
 
-            Byte* p2 = ( Byte* ) ( void* ) bitmapdata.Scan0;
+            Byte* p2 = ( Byte* ) bitmapdata.Scan0;
 
             Double error_r = 0;
             Double error_g = 0;
@@ -1171,7 +1171,7 @@ namespace Telvetia {
             // Rounds the diameter up to the next multiple of 32, so rows are whole bytes; for
             // example radius 20 gives cursize 40 and size 64. Anything 224 or larger is capped at
             // 224, and SetBit then clips circle pixels that fall outside.
-            Int32 size = new Int32();
+            Int32 size;
             if ( cursize < 32 ) {
                 size = 32;
 
@@ -1241,7 +1241,7 @@ namespace Telvetia {
                         // Clearing a bit here, in the second plane, which sits cplanesize bytes
                         // after the first, marks the pixel as inverted screen; val 1 clears only
                         // the first plane and val 2 only the second.
-                        curdata[ ( Int32 ) cheadersize + cplanesize - 4 + offset2] &= ( Byte ) ~tempbyte;
+                        curdata[ cheadersize + cplanesize - 4 + offset2] &= ( Byte ) ~tempbyte;
                     }
                 }
 

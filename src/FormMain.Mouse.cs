@@ -248,8 +248,7 @@ namespace Telvetia
 						dragged = true;
 						Cursor.Hide();
 					}
-					MouseEventArgs me = (MouseEventArgs)e;
-					System.Drawing.Point rp2 = PictureCoords(new System.Drawing.Point(me.X, me.Y));
+					System.Drawing.Point rp2 = PictureCoords(new System.Drawing.Point(e.X, e.Y));
 
 					if (bitmap_current == null) { return; }
 					if (bitmap_undo == null) { return; }
@@ -346,8 +345,7 @@ namespace Telvetia
 									double rest = d - radius2;
 									rest = rest / radius2;
 									if (rest > 1) { rest = 1; }
-									double blend = 0;
-									blend = (1 - rest) * r2 + rest * *(ptr + (off * 4 + 2));
+									double blend = (1 - rest) * r2 + rest * *(ptr + (off * 4 + 2));
 									*(ptr + (off * 4 + 2)) = (byte)(blend);
 									blend = (1 - rest) * g2 + rest * *(ptr + (off * 4 + 1));
 									*(ptr + (off * 4 + 1)) = (byte)(blend);
@@ -441,8 +439,7 @@ namespace Telvetia
 				return;
             }
 
-			MouseEventArgs me2 = (MouseEventArgs)e;
-			System.Drawing.Point rp = PictureCoords(new System.Drawing.Point(me2.X, me2.Y));
+			System.Drawing.Point rp = PictureCoords(new System.Drawing.Point(e.X, e.Y));
 
 			label_info.Text = rp.X + " x " + rp.Y;
 

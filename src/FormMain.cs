@@ -766,12 +766,12 @@ namespace Telvetia
                             int diff = 0;
                             int sum = 0;
 
-                            if (bpp != (byte*)0)
+                            if (bpp != null)
                             {
                                 sum += bpp[off + i];
                                 diff++;
                             }
-                            if (bnp != (byte*)0)
+                            if (bnp != null)
                             {
                                 sum += bnp[off + i];
                                 diff++;

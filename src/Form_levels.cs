@@ -270,7 +270,7 @@ namespace Telvetia
             this.draggingmid = false;
             this.draggingmax = false;
 
-            ((FormMain)Owner).pictureBox.Image = (Image)(((FormMain)Owner).bitmap_current);
+            ((FormMain)Owner).pictureBox.Image = ((FormMain)Owner).bitmap_current;
             ((FormMain)Owner).pictureBox.Refresh();
         }
 
