@@ -27,17 +27,17 @@ namespace Telvetia {
         public void SaveXMLConfig() {
             try  {
                 XmlSerializer xser=new XmlSerializer(typeof(Configuration));
-                StreamWriter strem=new StreamWriter("png-telvetia.xml");
-                xser.Serialize(strem,this);
-                strem.Close();
+                StreamWriter stream=new StreamWriter("png-telvetia.xml");
+                xser.Serialize(stream,this);
+                stream.Close();
             } catch {}
         }
         public static Configuration LoadXMLConfig() {
             Configuration newconfig=new Configuration();
             try {
                 XmlSerializer xser=new XmlSerializer(typeof(Configuration));
-                using(StreamReader strem=new StreamReader("png-telvetia.xml")){
-                    newconfig=(Configuration)xser.Deserialize(strem);
+                using(StreamReader stream=new StreamReader("png-telvetia.xml")){
+                    newconfig=(Configuration)xser.Deserialize(stream);
                 }
             } catch {}
             return newconfig;

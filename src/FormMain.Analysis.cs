@@ -24,28 +24,28 @@ namespace Telvetia
             if (bd2 == null)
                 return false;
 
-            int maxvalleftleft = movelen;
-            int maxvalleftright = movelen;
+            int maxvalleft = movelen;
+            int maxvalright = movelen;
             int maxvaltop = movelen;
             int maxvalbottom = movelen;
 
             // Each of the four clamps shrinks the allowed shift so the window stays inside the
             // image. A negative result means the window itself does not fit, and the method
             // reports failure.
-            if (posx < maxvalleftleft + size)
+            if (posx < maxvalleft + size)
             {
-                maxvalleftleft = posx - size;
+                maxvalleft = posx - size;
             }
 
-            if (maxvalleftleft < 0)
+            if (maxvalleft < 0)
                 return false;
 
-            if (posx >= xsize - maxvalleftright - size)
+            if (posx >= xsize - maxvalright - size)
             {
-                maxvalleftright = xsize - posx - size - 1;
+                maxvalright = xsize - posx - size - 1;
             }
 
-            if (maxvalleftright < 0)
+            if (maxvalright < 0)
                 return false;
 
             if (posy < maxvaltop + size)
@@ -750,7 +750,7 @@ namespace Telvetia
 
                 for (int x = 16; x < xsize - 16; x++)
                 {
-                    int sensitivity = this.sensitivity79;
+                    int sensitivity = this.unsafesensitivity;
 
                     if (goodmap[x, y] == 0)
                     {

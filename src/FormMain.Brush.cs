@@ -25,11 +25,11 @@ namespace Telvetia
             int move1y=0;
             int move3x=0;
             int move3y=0;
-            // uv and ef are the weights of the previous and next frame. They start at the manual
-            // limit and are later cut to zero, or scaled down by match error.
-            int cy = (int)numericUpDown_manlimit.Value;
-            int uv = cy;
-            int ef = cy;
+            // weightprev and weightnext are the weights of the previous and next frame. They start
+            // at the manual limit and are later cut to zero, or scaled down by match error.
+            int manlimit = (int)numericUpDown_manlimit.Value;
+            int weightprev = manlimit;
+            int weightnext = manlimit;
             bool ok = true;
             {
                 bool transa=false;
@@ -90,46 +90,46 @@ namespace Telvetia
                 // the next.
                 if(!checkBox_position.Checked){
                     if(prev==null || (comboBox_blend.SelectedIndex!=BLEND_MIX && comboBox_blend.SelectedIndex!=BLEND_SOURCE_A) ){
-                        uv=0;
+                        weightprev=0;
                     }
                     if(next==null || (comboBox_blend.SelectedIndex!=BLEND_MIX && comboBox_blend.SelectedIndex!=BLEND_SOURCE_B) ){
-                        ef=0;
+                        weightnext=0;
                     }
                 }else{
                     if(prev!=null && next!=null && comboBox_blend.SelectedIndex==BLEND_MIX){
                         // Half-size of the comparison window, about two thirds of the brush plus
                         // one. For brush 9 it is 7, giving a window of 2*7+1 = 15 pixels.
-                        int comepare = brush*2/3+1;
+                        int comparesize = brush*2/3+1;
                         
                         // The window centre is clamped so the compared square stays inside the
                         // image even when the brush sits at an edge.
                         int cmx=mex;
                         int cmy=mey;
-                        if(cmx<comepare){
-                            cmx=comepare;
+                        if(cmx<comparesize){
+                            cmx=comparesize;
                         }
-                        if(cmx>=(xsize-comepare)){
-                            cmx=(xsize-comepare);
+                        if(cmx>=(xsize-comparesize)){
+                            cmx=(xsize-comparesize);
                         }
-                        if(cmy<comepare){
-                            cmy=comepare;
+                        if(cmy<comparesize){
+                            cmy=comparesize;
                         }
-                        if(cmy>=(ysize-comepare)){
-                            cmy=(ysize-comepare);
+                        if(cmy>=(ysize-comparesize)){
+                            cmy=(ysize-comparesize);
                         }
                         
                         
                         int diff = 0;
-                        int n = ((comepare*2)+1);
+                        int n = ((comparesize*2)+1);
                         // The threshold allows an average of 5 levels per pixel over an n by n
                         // window. For n = 15 that is 1125. Below it, the two neighbours are
                         // treated as aligned, and the motion search is skipped.
                         int lim = ((n*n)*5);
-                        // The loops use < rather than <=, so they cover 2*comepare pixels per
+                        // The loops use < rather than <=, so they cover 2*comparesize pixels per
                         // side. The per-pixel figure divides by n*n, which is slightly larger.
-                        for(int yl=(cmy-comepare); yl<(cmy+comepare); yl++){
-                            int off = (((cmx-comepare) + (yl*xsize))*4);
-                            for(int xl=(cmx-comepare); xl<(cmx+comepare); xl++){
+                        for(int yl=(cmy-comparesize); yl<(cmy+comparesize); yl++){
+                            int off = (((cmx-comparesize) + (yl*xsize))*4);
+                            for(int xl=(cmx-comparesize); xl<(cmx+comparesize); xl++){
                                 // This is the mean absolute difference of B, G and R between the
                                 // previous and next frame at the same position. Alpha is not
                                 // compared.
@@ -157,36 +157,36 @@ namespace Telvetia
                             );
                             
                             // A frame's weight falls off quadratically with its match error. With
-                            // cy = 100 and err1 = 50, f = (50/100)^2 = 0.25, so uv = 25. An error
-                            // of cy or more gives weight 0.
-                            f = (cy - err1);
+                            // manlimit = 100 and err1 = 50, f = (50/100)^2 = 0.25, so weightprev =
+                            // 25. An error of manlimit or more gives weight 0.
+                            f = (manlimit - err1);
                             if(f<0){
                                 f=0;
                             }
-                            f/=cy;
+                            f/=manlimit;
                             f*=f;
-                            uv=(int)(f*cy);
+                            weightprev=(int)(f*manlimit);
                             
                             if(info){
-                                label_info.Text+="     move A: "+move1x.ToString()+" "+move1y.ToString()+"  e("+err1.ToString()+") s["+steps.ToString()+"] W "+uv.ToString();
+                                label_info.Text+="     move A: "+move1x.ToString()+" "+move1y.ToString()+"  e("+err1.ToString()+") s["+steps.ToString()+"] W "+weightprev.ToString();
                             }
                             
                             
-                            f = (cy - err3);
+                            f = (manlimit - err3);
                             if(f<0){
                                 f=0;
                             }
-                            f/=cy;
+                            f/=manlimit;
                             f*=f;
-                            ef=(int)(f*cy);
+                            weightnext=(int)(f*manlimit);
                             
                             if(info){
-                                label_info.Text+="     move B: "+move3x.ToString()+" "+move3y.ToString()+"  e("+err3.ToString()+") s["+steps.ToString()+"] W "+ef.ToString();
+                                label_info.Text+="     move B: "+move3x.ToString()+" "+move3y.ToString()+"  e("+err3.ToString()+") s["+steps.ToString()+"] W "+weightnext.ToString();
                             }
                             
                             // If either search fails, or both weights drop to zero, the fill is
                             // abandoned. ok stays false, so the painting block is skipped.
-                            if(!transa || !transb || (uv+ef)==0){
+                            if(!transa || !transb || (weightprev+weightnext)==0){
                                 if(info){
                                     label_info.Text+=" Can't use the average value. The neighbouring images are too different!";
                                 }
@@ -205,7 +205,7 @@ namespace Telvetia
                             if(info){
                                 label_info.Text+="     move A: "+move1x.ToString()+" "+move1y.ToString()+"  e("+m1e.ToString()+") s["+m1s.ToString()+"]";
                             }
-                            ef=0;
+                            weightnext=0;
                         }else if(next != null && (comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_B)){
                             int m3e = 0;
                             int m3s = 0;
@@ -213,10 +213,10 @@ namespace Telvetia
                             if(info){
                                 label_info.Text+="     move B: "+move3x.ToString()+" "+move3y.ToString()+"  e("+m3e.ToString()+") s["+m3s.ToString()+"]";
                             }
-                            uv=0;
+                            weightprev=0;
                         }else{
-                            uv=0;
-                            ef=0;
+                            weightprev=0;
+                            weightnext=0;
                         }
                     }
                     
@@ -284,8 +284,8 @@ namespace Telvetia
                     long nexttranslation = move3x+move3y*xsize;
                     
                     
-                    int hr = 0;
-                    int hb = 0;
+                    int lightnessprev = 0;
+                    int lightnessnext = 0;
                     // Correcting of lightness
                     if(checkBox_lightness.Checked){
                         long mpos = mx1 + (my1*xsize);
@@ -293,8 +293,9 @@ namespace Telvetia
                             if(comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_A){
                                 // Lightness correction takes the left and right edge pixel of each
                                 // brush row and records the mean of current minus neighbour
-                                // brightness. hr and hb are the averages of these differences,
-                                // added to every sample taken from that neighbour.
+                                // brightness. lightnessprev and lightnessnext are the averages of
+                                // these differences, added to every sample taken from that
+                                // neighbour.
                                 int[] levels = new int[2*(my2-my1)];
                                 long translated = (mpos + prevtranslation);
                                 long translated_off=0;
@@ -318,7 +319,7 @@ namespace Telvetia
                                 }
                                 // This divisor is non-zero only while the box spans at least two
                                 // rows. A brush clipped to a single row makes my2 - my1 zero.
-                                hr = total_sum/(2*(my2-my1));
+                                lightnessprev = total_sum/(2*(my2-my1));
                             }
                         }
                         if(next != null){
@@ -344,7 +345,7 @@ namespace Telvetia
                                     )/3;
                                     total_sum+=levels[2*m+1];
                                 }
-                                hb = total_sum/(2*(my2-my1));
+                                lightnessnext = total_sum/(2*(my2-my1));
                             }
                         }
                         
@@ -357,7 +358,7 @@ namespace Telvetia
                             }else{
                                 label_info.Text+=" / ";
                             }
-                            label_info.Text+=hr.ToString()+" "+hb.ToString();
+                            label_info.Text+=lightnessprev.ToString()+" "+lightnessnext.ToString();
                         }
                     }
                     
@@ -386,34 +387,34 @@ namespace Telvetia
                                 // the brush to fix the image. Make average from 2 neighbouring images.
                                 if(prev != null){
                                     if(comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_A){
-                                        if(uv>0){
+                                        if(weightprev>0){
                                             long translatedPos = pos+prevtranslation;
-                                            cr += uv*(*(prev + (translatedPos*4+2)) + hr);
-                                            cg += uv*(*(prev + (translatedPos*4+1)) + hr);
-                                            cb += uv*(*(prev + (translatedPos*4+0)) + hr);
+                                            cr += weightprev*(*(prev + (translatedPos*4+2)) + lightnessprev);
+                                            cg += weightprev*(*(prev + (translatedPos*4+1)) + lightnessprev);
+                                            cb += weightprev*(*(prev + (translatedPos*4+0)) + lightnessprev);
                                         }
                                     }
                                 }
                                 if(next != null){
                                     if(comboBox_blend.SelectedIndex==BLEND_MIX || comboBox_blend.SelectedIndex==BLEND_SOURCE_B){
                                         // Using the values from the following image
-                                        if(ef>0){
+                                        if(weightnext>0){
                                             long translatedPos = pos+nexttranslation;
-                                            cr += ef*(*(next + (translatedPos*4+2)) + hb);
-                                            cg += ef*(*(next + (translatedPos*4+1)) + hb);
-                                            cb += ef*(*(next + (translatedPos*4+0)) + hb);
+                                            cr += weightnext*(*(next + (translatedPos*4+2)) + lightnessnext);
+                                            cg += weightnext*(*(next + (translatedPos*4+1)) + lightnessnext);
+                                            cb += weightnext*(*(next + (translatedPos*4+0)) + lightnessnext);
                                         }
                                     }
                                 }
-                                // The neighbour colours are a weighted average by uv and ef.
-                                // Clamping to 0..255 is needed only when a lightness offset was
-                                // added, because raw bytes alone cannot leave that range.
-                                int tp = (uv+ef);
+                                // The neighbour colours are a weighted average by weightprev and
+                                // weightnext. Clamping to 0..255 is needed only when a lightness
+                                // offset was added, because raw bytes alone cannot leave that range.
+                                int tp = (weightprev+weightnext);
                                 if(tp>0){
                                     cr/=tp;
                                     cg/=tp;
                                     cb/=tp;
-                                    if(hr!=0 || hb!=0){
+                                    if(lightnessprev!=0 || lightnessnext!=0){
                                         if(cr<0){
                                             cr=0;
                                         }
@@ -546,7 +547,7 @@ namespace Telvetia
             SetZoom(zoom+1, false, -1, -1);
         }
         
-        private void pictureBox1_DoubleClick(object sender, EventArgs e)
+        private void pictureBox_DoubleClick(object sender, EventArgs e)
         {
             // The cast assumes DoubleClick on the picture box always delivers MouseEventArgs.
             MouseEventArgs ee = (MouseEventArgs)e;

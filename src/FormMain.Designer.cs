@@ -900,7 +900,7 @@ namespace Telvetia {
 			this.button_setlogo.TabIndex = 13;
 			this.button_setlogo.Text = "Set logo";
 			this.button_setlogo.UseVisualStyleBackColor = true;
-			this.button_setlogo.Click += new System.EventHandler(this.button1_Click);
+			this.button_setlogo.Click += new System.EventHandler(this.button_setlogo_Click);
 			// 
 			// label_compensation
 			// 
@@ -1278,10 +1278,10 @@ namespace Telvetia {
 			this.pictureBox.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
 			this.pictureBox.TabIndex = 0;
 			this.pictureBox.TabStop = false;
-			this.pictureBox.DoubleClick += new System.EventHandler(this.pictureBox1_DoubleClick);
-			this.pictureBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseDown);
-			this.pictureBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseMove);
-			this.pictureBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseUp);
+			this.pictureBox.DoubleClick += new System.EventHandler(this.pictureBox_DoubleClick);
+			this.pictureBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseDown);
+			this.pictureBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseMove);
+			this.pictureBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox_MouseUp);
 			// 
 			// flowLayoutPanelBottom
 			// 
@@ -1453,8 +1453,8 @@ namespace Telvetia {
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.Name = "FormMain";
 			this.Text = "PNG Telvetia";
-			this.Load += new System.EventHandler(this.Form1_Load);
-			this.SizeChanged += new System.EventHandler(this.Form1_SizeChanged);
+			this.Load += new System.EventHandler(this.FormMain_Load);
+			this.SizeChanged += new System.EventHandler(this.FormMain_SizeChanged);
 			this.flowLayoutPanel_Main.ResumeLayout(false);
 			this.flowLayoutPanel_Main.PerformLayout();
 			this.flowLayoutPanel_common.ResumeLayout(false);

@@ -18,8 +18,8 @@ namespace Telvetia
 			// every step, so the seek ends after the current frame.
 			this.seek_in_progress = true;
 			this.seek_type = 0;
-			bool flag = false;
-			while (!flag && this.pos > 0 && this.seek_in_progress)
+			bool found = false;
+			while (!found && this.pos > 0 && this.seek_in_progress)
 			{
 				// Each step goes through SetPos, so autosave, glitch-list merging and cache
 				// disposal happen for every frame passed over, not just the last one.
@@ -28,7 +28,7 @@ namespace Telvetia
 				// by hand. Without this the user would not see the frames go by.
 				this.pictureBox.Refresh();
 				this.label_filename.Refresh();
-				flag = this.FindSuspicious();
+				found = this.FindSuspicious();
 				// Pumping messages only every 4th frame keeps the seek fast. It still lets an
 				// Escape key press get through and clear seek_in_progress.
 				if (this.pos % 4 == 0)
@@ -43,15 +43,15 @@ namespace Telvetia
 		{
 			this.seek_in_progress = true;
 			this.seek_type = 0;
-			bool flag = false;
+			bool found = false;
 			// The upper bound is the last index, so a seek that starts on the final frame does
 			// nothing.
-			while (!flag && this.pos < this.fileArray.Length - 1 && this.seek_in_progress)
+			while (!found && this.pos < this.fileArray.Length - 1 && this.seek_in_progress)
 			{
 				this.SetPos(this.pos + 1);
 				this.pictureBox.Refresh();
 				this.label_filename.Refresh();
-				flag = this.FindSuspicious();
+				found = this.FindSuspicious();
 				if (this.pos % 4 == 0)
 				{
 					Application.DoEvents();
@@ -82,16 +82,16 @@ namespace Telvetia
 		{
 			// The cursor size follows the brush as it appears on screen. At zoom 0, which is half
 			// size, a brush of 10 uses cursor 5.
-			int num = this.brush * this.zoom;
+			int cursorsize = this.brush * this.zoom;
 			if (this.zoom == 0)
 			{
-				num = this.brush / 2;
+				cursorsize = this.brush / 2;
 			}
 			// The cursors array is only indexed up to 106, so larger on-screen brushes share the
 			// last cursor. Brush 30 at zoom 4 gives 120 and uses cursor 106.
-			if (num <= 106)
+			if (cursorsize <= 106)
 			{
-				this.pictureBox.Cursor = this.cursors[num];
+				this.pictureBox.Cursor = this.cursors[cursorsize];
 				return;
 			}
 			this.pictureBox.Cursor = this.cursors[106];
@@ -220,7 +220,7 @@ namespace Telvetia
 
 		public void SetZoom(int newzoom, bool force = false, int mcx = -1, int mcy = -1)
 		{
-			int num = this.zoom;
+			int oldzoom = this.zoom;
 			this.zoom = newzoom;
 			// Zoom is kept within 0..8. Zero stands for half size, not for a factor of zero.
 			if (this.zoom > 8)
@@ -233,7 +233,7 @@ namespace Telvetia
 			}
 			// force lets callers redo the sizing when the image changes while the zoom stays the
 			// same.
-			if (num != this.zoom || force)
+			if (oldzoom != this.zoom || force)
 			{
 				this.checkBox_stretch.Checked = false;
 				if (this.zoom == 0)
@@ -249,21 +249,21 @@ namespace Telvetia
 					this.pictureBox.Height = this.pictureBox.Image.Height * this.zoom;
 					// The scroll position is rescaled only when the old zoom was at least 1, since
 					// the formula divides by it. Going from half size keeps the old offset.
-					if (num > 0)
+					if (oldzoom > 0)
 					{
-						int num2 = this.panelPicture.ClientSize.Width / 2;
-						int num3 = this.panelPicture.ClientSize.Height / 2;
+						int pivotx = this.panelPicture.ClientSize.Width / 2;
+						int pivoty = this.panelPicture.ClientSize.Height / 2;
 						// The point under the mouse stays still when coordinates are given.
 						// Otherwise the centre of the panel stays still.
 						if (mcx >= 0 && mcy >= 0)
 						{
-							num2 = mcx;
-							num3 = mcy;
+							pivotx = mcx;
+							pivoty = mcy;
 						}
 						// Long arithmetic keeps the product from overflowing on large images.
 						// Example: scroll 300, pivot 200, zoom 2 to 4 gives (500*4/2)-200 = 800.
-						long x = ((long)(this.panelPicture.HorizontalScroll.Value + num2) * this.zoom / num) - num2;
-						long y = ((long)(this.panelPicture.VerticalScroll.Value + num3) * this.zoom / num) - num3;
+						long x = ((long)(this.panelPicture.HorizontalScroll.Value + pivotx) * this.zoom / oldzoom) - pivotx;
+						long y = ((long)(this.panelPicture.VerticalScroll.Value + pivoty) * this.zoom / oldzoom) - pivoty;
 						this.panelPicture.AutoScrollPosition = new Point((int)x, (int)y);
 					}
 				}
@@ -960,8 +960,8 @@ namespace Telvetia
 				// is turned into image coordinates for the current zoom.
 				if (FindControlAtCursor(this) == this.pictureBox)
 				{
-					Point a = this.pictureBox.PointToScreen(new Point(0, 0));
-					Point p = new Point(position.X - a.X, position.Y - a.Y);
+					Point origin = this.pictureBox.PointToScreen(new Point(0, 0));
+					Point p = new Point(position.X - origin.X, position.Y - origin.Y);
 					Point point = this.PictureCoords(p);
 					if (this.PlaceBrush(point.X, point.Y, true))
 					{

@@ -119,7 +119,7 @@ namespace Telvetia {
             SetPreset( this.comboBox_preset.SelectedIndex );
         }
 
-        private void button1_Click(Object sender, EventArgs e) {
+        private void button_setlogo_Click(Object sender, EventArgs e) {
             SetLogo();
         }
 

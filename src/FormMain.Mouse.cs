@@ -24,7 +24,7 @@ namespace Telvetia
 			Undo();
 		}
 
-		private void Form1_Load(object sender, EventArgs e)
+		private void FormMain_Load(object sender, EventArgs e)
 		{
 
 		}
@@ -154,12 +154,12 @@ namespace Telvetia
 			ResetCoords();
 		}
 
-		private void Form1_SizeChanged(object sender, EventArgs e)
+		private void FormMain_SizeChanged(object sender, EventArgs e)
 		{
 			ResetCoords();
 		}
 
-		private void pictureBox1_MouseWheel(object sender, MouseEventArgs e)
+		private void pictureBox_MouseWheel(object sender, MouseEventArgs e)
 		{
 			if (pictureBox.Image != null) {
 				System.Drawing.Point rp = e.Location;
@@ -181,7 +181,7 @@ namespace Telvetia
 		/// point and the cursor. Every move rebuilds the current image from the undo copy, so the
 		/// stroke shows only the latest brush position and never piles up.
 		/// </summary>
-		unsafe private void pictureBox1_MouseMove(object sender, MouseEventArgs e)
+		unsafe private void pictureBox_MouseMove(object sender, MouseEventArgs e)
 		{
 			System.Drawing.Point rp = e.Location;
 			System.Drawing.Point p = PictureCoords(rp);
@@ -365,7 +365,7 @@ namespace Telvetia
 			}
 		}
 
-		private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
+		private void pictureBox_MouseDown(object sender, MouseEventArgs e)
 		{
 			if (e.Button != MouseButtons.Left) {
 				return;
@@ -398,7 +398,7 @@ namespace Telvetia
 			button_undo.Enabled = true;
 		}
 
-		private void pictureBox1_MouseUp(object sender, MouseEventArgs e)
+		private void pictureBox_MouseUp(object sender, MouseEventArgs e)
 		{
 			if (e.Button != MouseButtons.Left) {
 				return;

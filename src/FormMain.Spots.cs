@@ -146,7 +146,7 @@ namespace Telvetia
 			fixmap = new byte[ xsize, ysize ] ;
 
 			// The level above which AddTranslations repairs an unsafe pixel.
-			float unsafelevel = ( 2.0f - accuracy / 4.5f ) * sensitivity79 ;
+			float unsafelevel = ( 2.0f - accuracy / 4.5f ) * unsafesensitivity ;
 
 			stattotal = 0 ;
 			statdiff = 0 ;

@@ -196,7 +196,7 @@ namespace Telvetia
 
         int comparelimit = 10;
         int sensitivity = 20;
-        int sensitivity79 = 20;
+        int unsafesensitivity = 20;
         int fixlimit = 20;
         int distancea = 16;
         int accuracy = 2;
@@ -374,7 +374,7 @@ namespace Telvetia
             SetTotal();
             SetPos(0);
 
-            pictureBox.MouseWheel += new MouseEventHandler(pictureBox1_MouseWheel);
+            pictureBox.MouseWheel += new MouseEventHandler(pictureBox_MouseWheel);
 
             //tooltips
             toolTip1.SetToolTip(textBox_number, "number of the current image");
