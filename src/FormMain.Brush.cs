@@ -1,8 +1,6 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Drawing.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 

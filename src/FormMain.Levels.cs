@@ -4,9 +4,7 @@ namespace Telvetia {
     using System.Drawing;
     using System.Drawing.Imaging;
     using System.Threading.Tasks;
-    using System.Media;
     using System.IO;
-    using System.Linq;
 
     public partial class FormMain : Form {
         private void SetAccuracy( Int32 newval ) {

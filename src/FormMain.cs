@@ -2,11 +2,9 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
-using System.Resources;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;
-using System.Runtime.InteropServices;
 
 namespace Telvetia
 {
