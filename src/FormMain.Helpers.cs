@@ -68,10 +68,6 @@ namespace Telvetia
 			public int source1pos;
             public int source2pos;
 
-            public SourceLoader()
-            {
-            }
-
             internal void LoadPrevious()
 			{
 				// Loads only when empty; a stale bitmap must be set to null before a new position
@@ -126,16 +122,6 @@ namespace Telvetia
 		private struct PixelData
 		{
 			public unsafe byte* pixPointer;
-		}
-
-		[StructLayout(LayoutKind.Auto)]
-		private struct PlaneData
-		{
-			public int size;
-
-			public byte[] curdata;
-
-			public int cplanesize;
 		}
 	}
 
