@@ -894,7 +894,6 @@ namespace Telvetia {
         }
 
         public void UpdateLevelsPreview() {
-            this.bitmap_temp?.Dispose();
             this.bitmap_temp = new Bitmap( this.bitmap_current );
             ApplyLevels( this.bitmap_temp, CHANNEL_AVERAGE );
             this.pictureBox.Image = this.bitmap_temp;

@@ -44,6 +44,18 @@ namespace Telvetia.Tests
                 app.Key(Keys.L);
                 Assert.Equal("The setting of level adjustment is still default.", app.Text("label_info"));
                 app.Key(Keys.Escape);
+
+                // a value typed into the box, taken in when the focus leaves it
+                Color reset = app.Pixel(40, 40);
+                app.Dialog(() => app.Key(Keys.Control | Keys.L), dialog =>
+                {
+                    NumericUpDown min = App.Member<NumericUpDown>(dialog, "numericUpDown_min");
+                    min.Focus();
+                    min.Controls[1].Text = "60";
+                    App.Member<NumericUpDown>(dialog, "numericUpDown_max").Select();
+                    Press(dialog, "button_ok");
+                });
+                Assert.True(app.Pixel(40, 40).R < reset.R);
             }
         }
 
